@@ -37,14 +37,14 @@ public class AllMissionManager : MonoBehaviour {
         // data2 carries the amount of progress to add and data carries the quest id; both are
         // parsed from their string form, so anything that is not an integer throws.
         int progress = int.Parse(param.data2.ToString());//progress can increate
-        Quest tempQuest = DataController.GetQuestSystemByID(int.Parse(param.data.ToString()));
+        QuestMain tempQuest = DataController.GetQuestSystemByID(int.Parse(param.data.ToString()));
         tempQuest.progress += progress;
     }
 
     void DailyMission(EventParam param)
     {
         int progress = int.Parse(param.data2.ToString());//progress can increate
-        Quest tempQuest = DataController.GetQuestDailyByID(int.Parse(param.data.ToString()));
+        QuestMain tempQuest = DataController.GetQuestDailyByID(int.Parse(param.data.ToString()));
         tempQuest.progress += progress;
     }
 }

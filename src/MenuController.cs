@@ -32,7 +32,7 @@ public class MenuController : MonoBehaviour
         {
             for (int i = DataController.ListSystemQuest.Count; i < 30; i++)
             {                
-                QuestMain _quest = QuestMain.Create(i, 0);
+                QuestMain _quest = QuestMain.Create(i, 0, 0, 0);
                 DataController.ListSystemQuest.Add(_quest);
             }
         }
@@ -40,7 +40,7 @@ public class MenuController : MonoBehaviour
         {
             for (int i = DataController.ListQuestDaily.Count; i < 6; i++)
             {                
-                QuestMain _quest = QuestMain.Create(i, 0);
+                QuestMain _quest = QuestMain.Create(i, 0, 0, 0);
                 DataController.ListQuestDaily.Add(_quest);
             }
         }

@@ -1,0 +1,40 @@
+using UnityEngine;
+
+/// <summary>
+/// A coin dropped by an enemy: launched up, and collected once it has fallen back to the height
+/// it was spawned at.
+/// </summary>
+public class Coin : MonoBehaviour
+{
+    public int value = 5;
+
+    private Rigidbody2D body;
+    private float startY;
+    private bool collected;
+
+    void Start()
+    {
+        body = GetComponent<Rigidbody2D>();
+        startY = transform.position.y;
+        // In case something stops its fall above that height.
+        Invoke("Collect", 3f);
+    }
+
+    void Update()
+    {
+        if (body != null && body.velocity.y < 0 && transform.position.y <= startY)
+        {
+            Collect();
+        }
+    }
+
+    void Collect()
+    {
+        if (collected)
+            return;
+        collected = true;
+        GameManager.totalCoin += value;
+        EventManager.TriggerEvent("GetCoin", null, null);
+        Destroy(gameObject);
+    }
+}
