@@ -96,7 +96,7 @@ public class ItemDrop : MonoBehaviour
         changeColor();
     }
 
-    private void OnCollionEnter2D(Collision2D col)
+    private void OnCollisionEnter2D(Collision2D col)
     {
         if (col.gameObject.tag == "Platform")
         {

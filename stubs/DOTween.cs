@@ -32,6 +32,8 @@ namespace DG.Tweening
     public class Tween
     {
         const float DefaultOvershoot = 1.70158f;
+        /// <summary>Frame times are summed floats, so a time this close counts as reached.</summary>
+        const float Epsilon = 1e-4f;
 
         readonly UnityEngine.Object target;
         readonly bool hasTarget;
@@ -161,7 +163,7 @@ namespace DG.Tweening
             }
             EnsureStarted();
             elapsed += dt;
-            while (elapsed >= duration)
+            while (elapsed + Epsilon >= duration)
             {
                 elapsed -= duration;
                 completedLoops++;
@@ -177,7 +179,7 @@ namespace DG.Tweening
                     break;
                 }
             }
-            float t = duration <= 0f ? 1f : elapsed / duration;
+            float t = duration <= 0f ? 1f : Math.Max(0f, elapsed / duration);
             apply(Evaluate(IsBackward(completedLoops) ? 1f - t : t));
         }
 

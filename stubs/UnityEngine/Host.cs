@@ -43,6 +43,7 @@ namespace UnityEngine
 
         public static void Reset()
         {
+            DG.Tweening.DOTween.KillAll();
             foreach (GameObject go in Live.Where(g => g.transform.parent == null).ToList()) DestroyNow(go);
             objects.Clear(); behaviours.Clear(); invokes.Clear(); routines.Clear(); destroys.Clear(); loads.Clear();
             pendingScene = null; ActiveScene = "";

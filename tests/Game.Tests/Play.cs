@@ -1,0 +1,61 @@
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Plays the game from the start, as the console start does: the first scene, then taps and time.
+/// Each test has a save folder of its own, so it begins as a new player.
+/// </summary>
+public abstract class Play : IDisposable
+{
+    readonly string saveFolder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+
+    protected Play()
+    {
+        Application.persistentDataPath = saveFolder;
+        Host.Reset();
+    }
+
+    public void Dispose()
+    {
+        Host.Reset();
+        if (Directory.Exists(saveFolder)) Directory.Delete(saveFolder, true);
+    }
+
+    /// <summary>The first scene to Menu, where the saved state is loaded.</summary>
+    protected static void ToMenu()
+    {
+        Host.LoadScene("Boot");
+        Host.Wait(0.5f);
+        Assert.Equal("Menu", Host.ActiveScene);
+    }
+
+    /// <summary>Menu's Start to Main; <paramref name="player"/> sets the player's state, as a save would.</summary>
+    protected static void ToMain(Action player = null)
+    {
+        ToMenu();
+        player?.Invoke();
+        Tap("Canvas/Menu/BtnStart");
+        Host.Wait(1);
+        Assert.Equal("Main", Host.ActiveScene);
+    }
+
+    protected static void PastTutorial() => GameManager.Tutorial = 10;
+
+    protected static void Tap(string path)
+    {
+        Assert.True(Host.Tap(path), "cannot tap " + path);
+        Host.Wait(0.5f);
+    }
+
+    protected static bool Shown(string path) => Host.Find(path)?.activeInHierarchy == true;
+    protected static string TextAt(string path) => Host.Find(path).GetComponent<Text>().text;
+    protected static T At<T>(string path) => Host.Find(path).GetComponent<T>();
+
+    /// <summary>The scripts threw nothing along the way.</summary>
+    protected static void NoErrors() => Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors));
+}
