@@ -79,9 +79,17 @@ namespace UnityEngine
         public static bool Tap(string path)
         {
             Button button = Find(path)?.GetComponent<Button>();
-            if (button == null || !button.gameObject.activeInHierarchy || !button.enabled || !button.interactable) return false;
+            if (button == null || !button.gameObject.activeInHierarchy || !button.enabled || !button.interactable || !Hit(button)) return false;
             button.onClick.Invoke();
             return true;
+        }
+
+        /// <summary>A tap reaches a button through its own graphic or an active child's that takes raycasts.</summary>
+        static bool Hit(Button button)
+        {
+            Graphic own = button.GetComponent<Graphic>();
+            return own == null || own.raycastTarget || button.transform.Walk().Any(g =>
+                g != button.gameObject && g.activeInHierarchy && g.GetComponent<Graphic>() is Graphic c && c.enabled && c.raycastTarget);
         }
 
         /// <summary>Sends the application's quit message, as the engine does when the game closes.</summary>
@@ -102,7 +110,7 @@ namespace UnityEngine
                     Text text = go.GetComponent<Text>();
                     if (text != null && text.enabled && !string.IsNullOrEmpty(text.text)) parts.Add("\"" + text.text + "\"");
                     Button button = go.GetComponent<Button>();
-                    if (button != null) parts.Add(button.interactable ? "[button]" : "[button, off]");
+                    if (button != null) parts.Add(button.interactable && Hit(button) ? "[button]" : "[button, off]");
                     Image image = go.GetComponent<Image>();
                     if (image != null && image.filled) parts.Add($"fill {image.fillAmount:0.00}");
                     if (parts.Count > 0) sb.AppendLine(go.transform.Path + "  " + string.Join("  ", parts));
