@@ -1,0 +1,295 @@
+using System;
+using System.Linq;
+using EasyMobile;
+using HedgehogTeam.EasyTouch;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using Random = UnityEngine.Random;
+
+public class BattleTests : Play
+{
+    /// <summary>
+    /// From Main through the map and the stage window into a stage, with a strong hero and house so the
+    /// waits don't end it. Tutorial 6 sends no plane.
+    /// </summary>
+    static void ToBattle(int stage, Action player = null)
+    {
+        ToMain(() =>
+        {
+            GameManager.Tutorial = 6;
+            GameManager.levelHero[0] = 20;
+            GameManager.levelTower[0] = 10;
+            GameManager.key_stage = Math.Max(GameManager.key_stage, stage);
+            player?.Invoke();
+        });
+        Tap("Main/PointBtn/BtnStart");
+        Tap("Map/" + stage / 15 + "/S" + stage);
+        Tap("Board/Info/BtnContinue");
+        Random.InitState(7);
+        Tap("Board/Pick/BtnBattle");
+        Host.Wait(1);
+        Assert.Equal("GamePlay", Host.ActiveScene);
+    }
+
+    static Transform Hero => Host.Find("Player").transform;
+    static SpawnEnemy Spawner => At<SpawnEnemy>("SpawnEnemy");
+
+    /// <summary>An enemy of that type placed ahead of the hero, by the spawner's own call.</summary>
+    static EnemyController EnemyAhead(int type, float distance)
+    {
+        Spawner.SinhPlus(type, Hero.position + new Vector3(distance, 0, 0));
+        Host.Step();
+        return GameManager.AllEnemies.Last().GetComponent<EnemyController>();
+    }
+
+    static float Health(EnemyController enemy) => enemy._BarHp.clipHP.fillAmount;
+
+    static void KillEveryEnemy()
+    {
+        foreach (GameObject enemy in GameManager.AllEnemies.Where(e => e != null).ToList())
+            enemy.GetComponent<EnemyController>().get_hitPlayer(1000000, true);
+    }
+
+    [Fact]
+    public void AStageSpawnsWavesThatWalkAndTheHeroMovesFightsShootsAndUsesSkills()
+    {
+        ToBattle(0);
+        Assert.Equal("Kill enemies: 0/20", TextAt("UpperLeft/Mission"));
+        Host.Wait(3);
+        Assert.NotEmpty(GameManager.AllEnemies);
+        Transform walker = GameManager.AllEnemies[0].transform;
+        float x = walker.position.x;
+        Host.Wait(1);
+        Assert.True(walker.position.x < x);
+
+        float start = Hero.position.x;
+        Program_Joystick(new Vector2(1, 0));
+        Host.Wait(1);
+        At<PlayerController>("Player").OnStopPlayer();
+        Assert.True(Hero.position.x > start + 1);
+
+        EnemyController enemy = EnemyAhead(0, 1.5f);
+        EasyTouch.TouchDown(Host.Find("BtnAttack"));
+        Host.Wait(1);
+        Assert.True(Health(enemy) < 1);
+        Assert.True(Host.Find("textBloodEnemies(Clone)") != null || Host.Find("textBloodEnemiesCrit(Clone)") != null);
+
+        EasyTouch.TouchDown(Host.Find("BtnGun"));
+        Host.Wait(0.5f);
+        Assert.StartsWith((GameManager.maxBulletGun[0] - 1) + "/", TextAt("SystemBullet/Count"));
+
+        Tap("PointAtkSkill/BtnSkill1");
+        Assert.False(At<Button>("PointAtkSkill/BtnSkill1").interactable);
+        Assert.True(Shown("BtnSkill1/Cooldown"));
+        Host.Wait(21);
+        Assert.True(At<Button>("PointAtkSkill/BtnSkill1").interactable);
+        NoErrors();
+    }
+
+    /// <summary>The joystick's wiring: OnMoveJoy while it is shown.</summary>
+    static void Program_Joystick(Vector2 direction)
+    {
+        Assert.True(Shown("UIGamePlay/Joystick"));
+        At<PlayerController>("Player").OnMoveJoy(direction);
+    }
+
+    [Fact]
+    public void ShotsHurtWhatTheyMeetOnBothSides()
+    {
+        ToBattle(0);
+        EnemyController target = EnemyAhead(0, 4);
+        EasyTouch.TouchDown(Host.Find("BtnGun"));
+        Host.Wait(1);
+        Assert.True(Health(target) < 1);
+
+        float heroHealth = At<Image>("UpperLeft/HpHero").fillAmount;
+        EnemyAhead(1, 4.5f);
+        Host.Wait(4);
+        Assert.True(At<Image>("UpperLeft/HpHero").fillAmount < heroHealth);
+        NoErrors();
+    }
+
+    [Fact]
+    public void UnitCardsSummonWithinTheArmyCapAndUnitsFight()
+    {
+        ToBattle(0, () => { GameManager.levelUnit[1] = 1; GameManager.unitBattle[1] = 1; });
+        Tap("PointUnit/BtnUnit1");
+        Assert.Equal(GameManager.numberMaxUnit[1] > 2 ? 3 : GameManager.numberMaxUnit[1], GameManager.numberUnitBattle[1]);
+        Assert.False(At<Button>("PointUnit/BtnUnit1").interactable);
+        Assert.Equal(GameManager.numberUnitBattle[1] + "/" + GameManager.numberMaxUnit[1], TextAt("BtnUnit1/Count"));
+        Assert.False(Host.Tap("PointUnit/BtnUnit2"));
+
+        EnemyController enemy = EnemyAhead(0, 9);
+        Host.Wait(4);
+        Assert.True(Health(enemy) < 1);
+        Host.Wait(12);
+        Assert.True(At<Button>("PointUnit/BtnUnit1").interactable);
+        NoErrors();
+    }
+
+    [Fact]
+    public void TowersStrikeTheirSidesTargets()
+    {
+        ToBattle(5, () => GameManager.levelTower[2] = 1);
+        Assert.True(Shown("Tower1") && Shown("Tower2") && Shown("Tower3"));
+        Assert.Equal(1, GameManager.levelTower[1]);
+        EnemyController nearLaser = EnemyAhead(0, -1);
+        Host.Wait(3);
+        Assert.True(Health(nearLaser) < 1);
+
+        // The trap tower sits on the enemy's side and blasts the player's side in front of it.
+        PlayerController hero = At<PlayerController>("Player");
+        hero.transform.position = new Vector3(31, -1.4f, 0);
+        float full = hero.currentHealth;
+        Host.Wait(4);
+        Assert.True(hero.currentHealth < full);
+        NoErrors();
+    }
+
+    [Fact]
+    public void ItemsHealAndPowerTheHeroAndTheMasterSummonsAndSwipes()
+    {
+        ToBattle(0, () => GameManager.itemSupport[0] = GameManager.itemSupport[1] = 1);
+        PlayerController hero = At<PlayerController>("Player");
+        hero.get_hitEnemy(100000);
+        float hurt = hero.currentHealth;
+        Tap("LowerCenter/BtnItemHp");
+        Assert.True(hero.currentHealth > hurt);
+        Assert.Equal((0, 1), (GameManager.itemSupport[0], DataController.GetQuestSystemByID(16).progress));
+        Tap("LowerCenter/BtnItemMana");
+        Assert.True(hero.isPower);
+
+        Assert.False(Host.Tap("UINormal/BtnSummonMaster"));
+        for (int second = 0; second < 61; second++)
+        {
+            hero.Buff(100000);
+            Host.Wait(1);
+        }
+        Tap("UINormal/BtnSummonMaster");
+        Assert.True(Shown("UIGamePlay/LowerRight/UIMaster"));
+        Host.Wait(3);
+        EnemyController enemy = EnemyAhead(0, 3);
+        EasyTouch.Swipe(enemy.transform.position + new Vector3(0, 1, 0), 0.5f);
+        Host.Wait(1);
+        Assert.True(Health(enemy) < 1);
+        Assert.NotEqual("0", TextAt("UIMaster/Special/Count"));
+        Tap("UIMaster/BtnSkill1Master");
+        Host.Wait(12);
+        Assert.True(Shown("UIGamePlay/LowerRight/UINormal"));
+        NoErrors();
+    }
+
+    [Fact]
+    public void TheSupplyPlaneOffersAnAdBonusOnlyWhenAnAdIsReady()
+    {
+        // A strong hero and house hold until the plane comes; seed 1 is a run where it comes.
+        ToMain(() => { PastTutorial(); GameManager.levelHero[0] = 20; GameManager.levelTower[0] = 10; });
+        Tap("Main/PointBtn/BtnStart");
+        Tap("Map/0/S0");
+        Tap("Board/Info/BtnContinue");
+        Random.InitState(1);
+        Tap("Board/Pick/BtnBattle");
+        Host.Wait(36);
+        Assert.True(Shown("systemWatchAdsGamePlay(Clone)/BtnClose"));
+        Assert.False(Shown("systemWatchAdsGamePlay(Clone)/BtnWatch"));
+        Assert.Equal(0, Time.timeScale);
+        Tap("systemWatchAdsGamePlay(Clone)/BtnClose");
+        Assert.Equal(1, Time.timeScale);
+
+        Advertising.LoadRewardedAdForTest();
+        At<UIGamePlay>("UIGamePlay").ShowUIAdsVideo();
+        Host.Step();
+        Tap("systemWatchAdsGamePlay(Clone)/BtnWatch");
+        Advertising.FinishRewardedAdForTest(true);
+        Assert.Equal(1, Time.timeScale);
+        int bonus = AdsVideoController.idBonus;
+        Assert.NotNull(Host.Find(bonus < 5 ? "Player/Player0_Sword" + (bonus + 1) + "(Clone)" : "Player/Player0_Gun" + (bonus - 4) + "(Clone)"));
+        NoErrors();
+    }
+
+    [Fact]
+    public void WinningRecordsStarsUnlocksTheNextStagePaysAndDoublesForAnAd()
+    {
+        ToBattle(0);
+        Advertising.LoadRewardedAdForTest();
+        for (int i = 0; i < 40 && !Shown("systemWin(Clone)"); i++)
+        {
+            KillEveryEnemy();
+            Host.Wait(1);
+        }
+        Assert.True(Shown("systemWin(Clone)"));
+        Assert.Equal((3, 1, 1), (GameManager.key_star[0], GameManager.key_stage, GameManager.BonusStage[0]));
+        Assert.True(Enumerable.Range(1, 3).All(i => Shown("systemWin(Clone)/Star" + i)));
+        int coins = GameManager.totalCoin;
+        Tap("systemWin(Clone)/BtnDoubleBonus");
+        Advertising.FinishRewardedAdForTest(true);
+        Assert.Equal(coins + 800, GameManager.totalCoin);
+        Assert.Equal("+ 1600", TextAt("systemWin(Clone)/BonusCoin"));
+        Assert.Equal(1, DataController.GetQuestDailyByID(0).progress);
+
+        Tap("systemWin(Clone)/BtnNext");
+        Host.Wait(1);
+        Assert.Equal(("GamePlay", 1), (Host.ActiveScene, GameManager.stage));
+        NoErrors();
+    }
+
+    [Fact]
+    public void DestroyingTheMonsterHouseWinsAndOnABossStageCallsTheBoss()
+    {
+        ToBattle(4);
+        Assert.Equal("Defeat the boss", TextAt("UpperLeft/Mission"));
+        At<MonsterHouse>("MonsterHouse").get_hit(100000000);
+        Host.Step();
+        EnemyController boss = GameManager.AllEnemies.Select(e => e.GetComponent<EnemyController>()).First(e => e.typeOfEnemy >= 12);
+        boss.get_hitPlayer(1000000, true);
+        Host.Wait(5);
+        Assert.True(Shown("systemWin(Clone)"));
+        Tap("systemWin(Clone)/BtnHome");
+        Host.Wait(1);
+        Assert.Equal("Main", Host.ActiveScene);
+        NoErrors();
+    }
+
+    [Fact]
+    public void LosingShowsTheLosePanelWhoseShortcutsReopenAnUpgradeScreen()
+    {
+        ToBattle(0, () => { GameManager.key_stage = 4; GameManager.countAds = 6; });
+        At<MyHouse>("MyHouse").get_hitEnemy(100000000);
+        Host.Wait(5);
+        Assert.True(Shown("systemLose(Clone)"));
+        Assert.Equal(1, StoreReview.Requests);
+        Tap("systemLose(Clone)/BtnUpgradeWeapon");
+        Host.Wait(1);
+        Assert.Equal("Main", Host.ActiveScene);
+        Assert.True(Shown("systemWeapon(Clone)"));
+        Assert.Equal(-1, GameManager.indexMain);
+        NoErrors();
+    }
+
+    [Fact]
+    public void PauseFreezesTheGameAndContinuesReplaysOrGoesHome()
+    {
+        ToBattle(0);
+        Tap("UpperRight/BtnPause");
+        Assert.Equal(0, Time.timeScale);
+        Tap("systemPause(Clone)/BtnContinue");
+        Assert.Equal(1, Time.timeScale);
+        GameManager.key_sound = 0;
+        Host.Step();
+        Assert.True(At<AudioSource>("Main Camera").mute);
+
+        PlayerController hero = At<PlayerController>("Player");
+        while (hero.currentHealth > 0) hero.get_hitEnemy(100000);
+        Host.Wait(5);
+        Assert.True(Shown("systemLose(Clone)"));
+        Tap("systemLose(Clone)/BtnReplay");
+        Host.Wait(1);
+        Assert.Equal(("GamePlay", 0), (Host.ActiveScene, GameManager.stage));
+        Tap("UpperRight/BtnPause");
+        Tap("systemPause(Clone)/BtnHome");
+        Host.Wait(1);
+        Assert.Equal("Main", Host.ActiveScene);
+        NoErrors();
+    }
+}
