@@ -10,19 +10,16 @@ public class Coin : MonoBehaviour
 
     private Rigidbody2D body;
     private float startY;
-    private bool collected;
 
     void Start()
     {
         body = GetComponent<Rigidbody2D>();
         startY = transform.position.y;
-        // In case something stops its fall above that height.
-        Invoke("Collect", 3f);
     }
 
     void Update()
     {
-        if (body != null && body.velocity.y < 0 && transform.position.y <= startY)
+        if (body.velocity.y < 0 && transform.position.y <= startY)
         {
             Collect();
         }
@@ -30,9 +27,6 @@ public class Coin : MonoBehaviour
 
     void Collect()
     {
-        if (collected)
-            return;
-        collected = true;
         GameManager.totalCoin += value;
         EventManager.TriggerEvent("GetCoin", null, null);
         Destroy(gameObject);

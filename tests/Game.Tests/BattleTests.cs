@@ -79,6 +79,16 @@ public class BattleTests : Play
         Host.Wait(0.5f);
         Assert.StartsWith((GameManager.maxBulletGun[0] - 1) + "/", TextAt("SystemBullet/Count"));
 
+        int purse = GameManager.totalCoin;
+        for (int i = 0; i < 20 && GameManager.totalCoin == purse; i++)
+        {
+            KillEveryEnemy();
+            Host.Wait(1);
+        }
+        Assert.True(GameManager.totalCoin > purse);
+        Host.Wait(3);
+        Assert.Equal(GameManager.totalCoin.ToString(), TextAt("UpperRight/TextCoin"));
+
         Tap("PointAtkSkill/BtnSkill1");
         Assert.False(At<Button>("PointAtkSkill/BtnSkill1").interactable);
         Assert.True(Shown("BtnSkill1/Cooldown"));
@@ -134,9 +144,15 @@ public class BattleTests : Play
         ToBattle(5, () => GameManager.levelTower[2] = 1);
         Assert.True(Shown("Tower1") && Shown("Tower2") && Shown("Tower3"));
         Assert.Equal(1, GameManager.levelTower[1]);
-        EnemyController nearLaser = EnemyAhead(0, -1);
+        Host.Find("Tower1").SetActive(false);
+        EnemyController struck = EnemyAhead(0, -1);
         Host.Wait(3);
-        Assert.True(Health(nearLaser) < 1);
+        Assert.True(Health(struck) < 1);
+        Host.Find("Tower1").SetActive(true);
+        Host.Find("Tower2").SetActive(false);
+        EnemyController burnt = EnemyAhead(0, -1);
+        Host.Wait(3);
+        Assert.True(Health(burnt) < 1);
 
         // The trap tower sits on the enemy's side and blasts the player's side in front of it.
         PlayerController hero = At<PlayerController>("Player");

@@ -179,6 +179,7 @@ public class MenuTests : Play
         Tap("systemShop(Clone)/Board/BtnClose");
         EventManager.TriggerEvent("MissionSystem", 11, 1, null);
         Assert.Equal(1, DataController.GetQuestSystemByID(11).progress);
+        Assert.Equal(1, DataController.GetQuestSystemByID(0).progress);
 
         Tap("Main/BtnQuest");
         Assert.True(Shown("Board/BtnDaily/PointRed"));
