@@ -271,10 +271,19 @@ public class BattleTests : Play
     public void LosingShowsTheLosePanelWhoseShortcutsReopenAnUpgradeScreen()
     {
         ToBattle(0, () => { GameManager.key_stage = 4; GameManager.countAds = 6; });
+        int ratings = StoreReview.Requests;
         At<MyHouse>("MyHouse").get_hitEnemy(100000000);
         Host.Wait(5);
         Assert.True(Shown("systemLose(Clone)"));
-        Assert.Equal(1, StoreReview.Requests);
+        Assert.Equal(ratings + 1, StoreReview.Requests);
+
+        // The next count is even: a full-screen ad is asked for instead (none is ready).
+        int asked = Advertising.InterstitialRequests;
+        Tap("systemLose(Clone)/BtnReplay");
+        Host.Wait(1);
+        At<MyHouse>("MyHouse").get_hitEnemy(100000000);
+        Host.Wait(5);
+        Assert.Equal((ratings + 1, asked + 1), (StoreReview.Requests, Advertising.InterstitialRequests));
         Tap("systemLose(Clone)/BtnUpgradeWeapon");
         Host.Wait(1);
         Assert.Equal("Main", Host.ActiveScene);
