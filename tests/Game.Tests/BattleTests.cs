@@ -45,12 +45,6 @@ public class BattleTests : Play
 
     static float Health(EnemyController enemy) => enemy._BarHp.clipHP.fillAmount;
 
-    static void KillEveryEnemy()
-    {
-        foreach (GameObject enemy in GameManager.AllEnemies.Where(e => e != null).ToList())
-            enemy.GetComponent<EnemyController>().get_hitPlayer(1000000, true);
-    }
-
     [Fact]
     public void AStageSpawnsWavesThatWalkAndTheHeroMovesFightsShootsAndUsesSkills()
     {
@@ -229,12 +223,7 @@ public class BattleTests : Play
     {
         ToBattle(0);
         Advertising.LoadRewardedAdForTest();
-        for (int i = 0; i < 40 && !Shown("systemWin(Clone)"); i++)
-        {
-            KillEveryEnemy();
-            Host.Wait(1);
-        }
-        Assert.True(Shown("systemWin(Clone)"));
+        WinTheStage();
         Assert.Equal((3, 1, 1), (GameManager.key_star[0], GameManager.key_stage, GameManager.BonusStage[0]));
         Assert.True(Enumerable.Range(1, 3).All(i => Shown("systemWin(Clone)/Star" + i)));
         int coins = GameManager.totalCoin;

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -55,6 +56,25 @@ public abstract class Play : IDisposable
     protected static bool Shown(string path) => Host.Find(path)?.activeInHierarchy == true;
     protected static string TextAt(string path) => Host.Find(path).GetComponent<Text>().text;
     protected static T At<T>(string path) => Host.Find(path).GetComponent<T>();
+
+    /// <summary>Every enemy on the field takes a deadly hit, as from the hero.</summary>
+    protected static void KillEveryEnemy()
+    {
+        foreach (GameObject enemy in GameManager.AllEnemies.Where(e => e != null).ToList())
+            enemy.GetComponent<EnemyController>().get_hitPlayer(1000000, true);
+    }
+
+    /// <summary>Kills the waves until the stage is won and the win screen has started.</summary>
+    protected static void WinTheStage()
+    {
+        for (int i = 0; i < 60 && !Shown("systemWin(Clone)"); i++)
+        {
+            KillEveryEnemy();
+            Host.Wait(1);
+        }
+        Assert.True(Shown("systemWin(Clone)"));
+        Host.Wait(0.5f);
+    }
 
     /// <summary>The scripts threw nothing along the way.</summary>
     protected static void NoErrors() => Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors));

@@ -1,21 +1,8 @@
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
 public class TutorialTests : Play
 {
-    static void WinTheStage()
-    {
-        for (int i = 0; i < 60 && !Shown("systemWin(Clone)"); i++)
-        {
-            foreach (GameObject enemy in GameManager.AllEnemies.Where(e => e != null).ToList())
-                enemy.GetComponent<EnemyController>().get_hitPlayer(1000000, true);
-            Host.Wait(1);
-        }
-        Assert.True(Shown("systemWin(Clone)"));
-        Host.Wait(0.5f);
-    }
-
     /// <summary>Taps the button the tutorial points at, once the screen has put the hand on it.</summary>
     static void PointedTap(string button)
     {
