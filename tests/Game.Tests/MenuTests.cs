@@ -99,10 +99,10 @@ public class MenuTests : Play
     public void APackShowsItsTextsGrantsNothingUnpaidAndIsHiddenOnceBought()
     {
         ToMain(PastTutorial);
-        int pack = Enumerable.Range(0, 3).First(i => Shown("Packs/BtnPack" + i));
+        int pack = Enumerable.Range(0, 5).First(i => Shown("Packs/BtnPack" + i));
         Tap("Packs/BtnPack" + pack);
         Assert.True(Shown("systemPack(Clone)/Board/Pack" + pack));
-        Assert.Equal(new[] { "300 Gems", "60000 Coins", "Health Potion x6" }[pack], TextAt("Pack" + pack + "/DesOne"));
+        Assert.Equal(new[] { "300 Gems", "60000 Coins", "Health Potion x6", "Health Potion x2", "Coins x80000" }[pack], TextAt("Pack" + pack + "/DesOne"));
         int coins = GameManager.totalCoin, gems = GameManager.totalGem;
         Tap("Pack" + pack + "/BtnBuy");
         Assert.Equal((coins, gems, 0), (GameManager.totalCoin, GameManager.totalGem, GameManager._promoPack[pack]));

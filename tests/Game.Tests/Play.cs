@@ -9,7 +9,7 @@ using Xunit;
 
 /// <summary>
 /// Plays the game from the start, as the console start does: the first scene, then taps and time.
-/// Each test has a save folder of its own, so it begins as a new player.
+/// Each test has a save folder of its own, so it begins as a new player, and the same random rolls.
 /// </summary>
 public abstract class Play : IDisposable
 {
@@ -19,6 +19,7 @@ public abstract class Play : IDisposable
     {
         Application.persistentDataPath = saveFolder;
         Host.Reset();
+        UnityEngine.Random.InitState(0);
     }
 
     public void Dispose()
