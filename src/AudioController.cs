@@ -8,7 +8,7 @@ public class AudioController : MonoBehaviour
 {
     public static AudioController Instance;
 
-    public AudioSource source;
+    AudioSource source;
     public AudioClip btnAll, hurt, gun1, gun2, gun3, gun4;
     public AudioClip gun5, gun6, gunError, attack125, attack3, attack4;
     public AudioClip skill1P1, skill2P1, skill1P2, skill2P2, skill1P3, skill2P3;
@@ -24,10 +24,7 @@ public class AudioController : MonoBehaviour
         }
         Instance = this;
         DontDestroyOnLoad(gameObject);
-        if (source == null)
-            source = GetComponent<AudioSource>();
-        if (source == null)
-            source = gameObject.AddComponent<AudioSource>();
+        source = GetComponent<AudioSource>();
     }
 
     void Play(ref AudioClip clip, string clipName)
