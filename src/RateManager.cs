@@ -14,6 +14,6 @@ public static class RateManager
 
     public static void OpenStore()
     {
-        Application.OpenURL(StoreUrl + Application.productName);
+        Application.OpenURL(StoreUrl + Application.identifier);
     }
 }

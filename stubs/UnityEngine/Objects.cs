@@ -284,6 +284,8 @@ namespace UnityEngine
     public static class Application
     {
         public static string productName = "Lane Defense";
+        /// <summary>The app's package id, which names its store page; this project's own.</summary>
+        public static string identifier = "com.lanedefense.game";
         public static string persistentDataPath =
             Environment.GetEnvironmentVariable("GAME_DATA_DIR") ??
             System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "lane-defense");

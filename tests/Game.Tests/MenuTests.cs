@@ -164,6 +164,7 @@ public class MenuTests : Play
         Application.OpenedURLs.Clear();
         Tap("Main/BtnRate");
         Assert.Equal(1, GameManager.key_rate);
+        Assert.Equal("market://details?id=" + Application.identifier, Application.OpenedURLs[0]);
         Tap("Main/BtnGiftCode");
         Assert.Equal(3, Application.OpenedURLs.Count);
         NoErrors();
@@ -222,11 +223,12 @@ public class MenuTests : Play
     [Fact]
     public void TestGameGivesARichPurseAndEveryStage()
     {
-        ToMain(PastTutorial);
+        ToMain();
         Host.LoadScene("Main");
         At<TestGame>("TestGame").isTest = true;
         Host.Step();
         Assert.Equal((1000000, 10000, 75), (GameManager.totalCoin, GameManager.totalGem, GameManager.key_stage));
+        Assert.Null(Host.Find("Tutorial(Clone)"));
         Assert.All(GameManager.key_star, s => Assert.Equal(3, s));
     }
 }
