@@ -2,12 +2,14 @@ using UnityEngine;
 
 /// <summary>
 /// The hero's and the units' shot. It hurts the first enemy or monster house it meets, once, as a
-/// bullet. A shot spawned on its target, with no push, hits there at once.
+/// bullet. A shot spawned on its target, with no push, hits there at once, or heals the allies
+/// there when it is a heal shot (isBuff).
 /// </summary>
 public class BulletController : MonoBehaviour
 {
     public int damageBl;
     public HitTargetController _hitTarget;
+    public bool isBuff;
     private bool isHit;
     private float radiusOnTarget = 1f;
 
@@ -17,7 +19,14 @@ public class BulletController : MonoBehaviour
         if (!isHit && (body == null || body.velocity.magnitude < 0.1f) && _hitTarget != null)
         {
             isHit = true;
-            _hitTarget.KillEnemyExplode(transform, radiusOnTarget, damageBl, true);
+            if (isBuff)
+            {
+                _hitTarget.BuffHpAllies(transform, radiusOnTarget, damageBl);
+            }
+            else
+            {
+                _hitTarget.KillEnemyExplode(transform, radiusOnTarget, damageBl, true);
+            }
             Destroy(gameObject, 0.3f);
         }
     }

@@ -2,13 +2,15 @@ using UnityEngine;
 
 /// <summary>
 /// An enemy's shot. It hurts the first hero, unit or player's house it meets, once. A shot
-/// spawned on its target hits there at once; DropY drops it straight down to a height, where it
+/// spawned on its target hits there at once, or heals the enemies there when it is a heal shot
+/// (isBuff); DropY drops it straight down to a height, where it
 /// hits.
 /// </summary>
 public class BulletEnemyController : MonoBehaviour
 {
     public int damageBl;
     public HitTargetController _hitTarget;
+    public bool isBuff;
     private bool isHit;
     private bool isDrop;
     private float dropToY;
@@ -56,7 +58,14 @@ public class BulletEnemyController : MonoBehaviour
             return;
         }
         isHit = true;
-        _hitTarget.KillAlliesExplode(transform, radiusOnTarget, damageBl, true);
+        if (isBuff)
+        {
+            _hitTarget.BuffHpEnemies(transform, radiusOnTarget, damageBl);
+        }
+        else
+        {
+            _hitTarget.KillAlliesExplode(transform, radiusOnTarget, damageBl, true);
+        }
         Destroy(gameObject, 0.3f);
     }
 

@@ -115,6 +115,33 @@ public class BattleTests : Play
     }
 
     [Fact]
+    public void HealShotsHealTheirOwnSideAndOtherShotsOnTargetHurt()
+    {
+        ToBattle(0, () => { GameManager.levelUnit[4] = 1; GameManager.unitBattle[1] = 4; });
+        Tap("PointUnit/BtnUnit1");
+        Transform healer = GameManager.Allies.Last().transform;
+        Hero.position = healer.position + new Vector3(1.5f, 0, 0);
+        At<PlayerController>("Player").get_hitEnemy(200);
+        Host.Step();
+        float hurt = At<Image>("UpperLeft/HpHero").fillAmount;
+        Host.Wait(3);
+        Assert.True(At<Image>("UpperLeft/HpHero").fillAmount > hurt);
+
+        EnemyController wounded = EnemyAhead(0, 6);
+        wounded.get_hitPlayer(30, true);
+        float woundedHealth = Health(wounded);
+        EnemyAhead(11, 8);
+        Host.Wait(4);
+        Assert.True(Health(wounded) > woundedHealth);
+
+        float heroHealth = At<Image>("UpperLeft/HpHero").fillAmount;
+        EnemyAhead(7, 4);
+        Host.Wait(4);
+        Assert.True(At<Image>("UpperLeft/HpHero").fillAmount < heroHealth);
+        NoErrors();
+    }
+
+    [Fact]
     public void UnitCardsSummonWithinTheArmyCapAndUnitsFight()
     {
         ToBattle(0, () => { GameManager.levelUnit[1] = 1; GameManager.unitBattle[1] = 1; });
