@@ -107,12 +107,17 @@ public class TutorialController : MonoBehaviour
     }
 
     /// <summary>
-    /// Continue, then the first unit, then Battle. At step 5 Battle advances the tutorial to 6.
+    /// Continue, then the first unit, then Battle. Step 5 keeps the squad as it is: Continue leads
+    /// straight on to Battle, which advances the tutorial to 6.
     /// </summary>
     void StepWindowStage(WindowStage windowStage)
     {
         switch (GameManager.TutorialNoSave)
         {
+            case 0 when GameManager.Tutorial == 5:
+                GameManager.TutorialNoSave = 2;
+                windowStage.AfterTutorialPickUnit();
+                break;
             case 0:
                 GameManager.TutorialNoSave = 1;
                 windowStage.AfterTutorialContinue();

@@ -43,16 +43,16 @@ public class TutorialTests : Play
         }
         Assert.Equal(new[] { 2, 2, 2 }, new[] { GameManager.levelHero[0], GameManager.levelWeapon[0], GameManager.levelUnit[0] });
         Assert.Equal(2, GameManager.levelTower[0]);
-        System.Console.WriteLine("DBG " + GameManager.Tutorial + " " + Host.Describe());
 
         PointedTap("BtnStart");
         PointedTap("S1");
         PointedTap("BtnContinue");
-        PointedTap("Unit0");
         PointedTap("BtnBattle");
         Assert.Equal(6, GameManager.Tutorial);
         Host.Wait(1);
+        Assert.True(Shown("PointUnit/BtnUnit0"));
         WinTheStage();
+        Assert.Equal(0, GameManager.unitBattle[0]);
         Tap("systemWin(Clone)/BtnNext");
         Host.Wait(1);
         Assert.Equal(2, GameManager.stage);
