@@ -1,6 +1,6 @@
 // The start: does the engine host's part. It loads the first scene through the engine stand-in,
 // runs its frames and reads typed commands for what a player does, then prints what the screen
-// shows. Commands: tap <path>, wait <seconds>, joy <x> <y>, release, touch <path>,
+// shows. Commands: tap <path>, wait <seconds>, joy <x> <y>, release, touch <path> [seconds],
 // swipe <x> <y>, show, quit. A path is an object's full path or the end of it.
 using System;
 using System.Globalization;
@@ -42,10 +42,7 @@ static class Program
                     Host.Step();
                     break;
                 case "touch":
-                    GameObject touched = Host.Find(rest);
-                    if (touched == null || !touched.activeInHierarchy) Console.WriteLine("(nothing to touch at " + rest + ")");
-                    else EasyTouch.TouchDown(touched);
-                    Host.Step();
+                    if (!Host.Touch(word[1], word.Length > 2 ? Number(word[2]) : 0)) Console.WriteLine("(nothing to touch at " + word[1] + ")");
                     break;
                 case "swipe":
                     EasyTouch.Swipe(new Vector3(Number(word[1]), Number(word[2]), 0), 0.5f);

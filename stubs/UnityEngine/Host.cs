@@ -1,10 +1,11 @@
 // Stand-in for the part of the Unity engine that runs a game: the frame loop, the scripts'
 // messages in Unity's order (Awake, OnEnable, Start, Update, OnDisable, OnDestroy), Invoke,
 // coroutines, scene loading and deferred Destroy; plus the small host API the start and the tests
-// drive it with (load a scene, advance time, tap a button, find an object by its path).
+// drive it with (load a scene, advance time, tap or touch an object, find an object by its path).
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -75,22 +76,61 @@ namespace UnityEngine
             return found.OrderByDescending(g => g.activeInHierarchy).FirstOrDefault();
         }
 
-        /// <summary>Invokes a button's onClick when it is active and interactable, as a tap does.</summary>
+        /// <summary>
+        /// A finger's tap: a touch for one frame, then the button's onClick, when it is active,
+        /// interactable and within the finger's reach.
+        /// </summary>
         public static bool Tap(string path)
         {
             Button button = Find(path)?.GetComponent<Button>();
-            if (button == null || !button.gameObject.activeInHierarchy || !button.enabled || !button.interactable || !Hit(button)) return false;
+            if (!Tappable(button, Drawn()) || !Touch(path)) return false;
+            if (!Tappable(button, Drawn())) return false;
             button.onClick.Invoke();
             return true;
         }
 
-        /// <summary>A tap reaches a button through its own graphic or an active child's that takes raycasts.</summary>
-        static bool Hit(Button button)
+        /// <summary>
+        /// Keeps a finger down on an object for that many seconds (one frame at the least), raising
+        /// EasyTouch's On_TouchDown each frame, when nothing stretched over the screen covers it.
+        /// </summary>
+        public static bool Touch(string path, float seconds = 0)
+        {
+            GameObject go = Find(path);
+            if (go == null || !go.activeInHierarchy || Covered(go, Drawn())) return false;
+            int frames = Math.Max(1, (int)Math.Round(seconds / FrameTime));
+            for (int i = 0; i < frames; i++)
+            {
+                HedgehogTeam.EasyTouch.EasyTouch.TouchDown(go);
+                Step();
+            }
+            return true;
+        }
+
+        static bool Tappable(Button button, List<GameObject> drawn) =>
+            button != null && button.gameObject.activeInHierarchy && button.enabled && button.interactable && Hit(button, drawn);
+
+        /// <summary>
+        /// A tap reaches a button through its own graphic or an active child's that takes raycasts,
+        /// unless a graphic drawn later and stretched over the screen covers it.
+        /// </summary>
+        static bool Hit(Button button, List<GameObject> drawn)
         {
             Graphic own = button.GetComponent<Graphic>();
-            return own == null || own.raycastTarget || button.transform.Walk().Any(g =>
-                g != button.gameObject && g.activeInHierarchy && g.GetComponent<Graphic>() is Graphic c && c.enabled && c.raycastTarget);
+            return (own == null || own.raycastTarget || button.transform.Walk().Any(g =>
+                g != button.gameObject && g.activeInHierarchy && g.GetComponent<Graphic>() is Graphic c && c.enabled && c.raycastTarget))
+                && !Covered(button.gameObject, drawn);
         }
+
+        /// <summary>An active, raycast graphic, not the object's own nor inside it, drawn later over the whole screen.</summary>
+        static bool Covered(GameObject go, List<GameObject> drawn) =>
+            drawn.Skip(drawn.IndexOf(go) + 1).Any(g => !g.transform.IsChildOf(go.transform) &&
+                g.GetComponent<Graphic>() is Graphic c && c.enabled && c.raycastTarget &&
+                g.transform is RectTransform r && r.anchorMin == Vector2.zero && r.anchorMax == Vector2.one);
+
+        /// <summary>The active objects in the order they are drawn: the roots as loaded, each before its children.</summary>
+        static List<GameObject> Drawn() =>
+            Live.Where(g => g.transform.parent == null && g.activeInHierarchy).ToList()
+                .SelectMany(root => root.transform.Walk()).Where(g => g.activeInHierarchy).ToList();
 
         /// <summary>Sends the application's quit message, as the engine does when the game closes.</summary>
         public static void Quit()
@@ -102,19 +142,18 @@ namespace UnityEngine
         public static string Describe()
         {
             var sb = new StringBuilder();
-            foreach (GameObject root in Live.Where(g => g.transform.parent == null && g.activeInHierarchy).ToList())
-                foreach (GameObject go in root.transform.Walk())
-                {
-                    if (!go.activeInHierarchy) continue;
-                    var parts = new List<string>();
-                    Text text = go.GetComponent<Text>();
-                    if (text != null && text.enabled && !string.IsNullOrEmpty(text.text)) parts.Add("\"" + text.text + "\"");
-                    Button button = go.GetComponent<Button>();
-                    if (button != null) parts.Add(button.interactable && Hit(button) ? "[button]" : "[button, off]");
-                    Image image = go.GetComponent<Image>();
-                    if (image != null && image.filled) parts.Add($"fill {image.fillAmount:0.00}");
-                    if (parts.Count > 0) sb.AppendLine(go.transform.Path + "  " + string.Join("  ", parts));
-                }
+            List<GameObject> drawn = Drawn();
+            foreach (GameObject go in drawn)
+            {
+                var parts = new List<string>();
+                Text text = go.GetComponent<Text>();
+                if (text != null && text.enabled && !string.IsNullOrEmpty(text.text)) parts.Add("\"" + text.text + "\"");
+                Button button = go.GetComponent<Button>();
+                if (button != null) parts.Add(button.interactable && Hit(button, drawn) ? "[button]" : "[button, off]");
+                Image image = go.GetComponent<Image>();
+                if (image != null && image.filled) parts.Add("fill " + image.fillAmount.ToString("0.00", CultureInfo.InvariantCulture));
+                if (parts.Count > 0) sb.AppendLine(go.transform.Path + "  " + string.Join("  ", parts));
+            }
             return sb.ToString();
         }
 

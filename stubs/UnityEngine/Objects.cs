@@ -240,10 +240,16 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Every object's transform; anchoredPosition is its local x and y.</summary>
+    /// <summary>
+    /// Every object's transform; anchoredPosition is its local x and y. Anchors at (0, 0) and
+    /// (1, 1) stretch it over the whole screen (the host's taps honour that); nothing else of
+    /// layout is kept.
+    /// </summary>
     public class RectTransform : Transform
     {
         public Vector2 sizeDelta;
+        public Vector2 anchorMin = new Vector2(0.5f, 0.5f);
+        public Vector2 anchorMax = new Vector2(0.5f, 0.5f);
         public Vector2 anchoredPosition
         {
             get => new Vector2(localPosition.x, localPosition.y);

@@ -11,13 +11,14 @@ public class BattleTests : Play
 {
     /// <summary>
     /// From Main through the map and the stage window into a stage, with a strong hero and house so the
-    /// waits don't end it. Tutorial 6 sends no plane.
+    /// waits don't end it. Tutorial 6 sends no plane; the daily reward has already opened.
     /// </summary>
     static void ToBattle(int stage, Action player = null)
     {
         ToMain(() =>
         {
             GameManager.Tutorial = 6;
+            GameManager.countDailyReward = 1;
             GameManager.levelHero[0] = 20;
             GameManager.levelTower[0] = 10;
             GameManager.key_stage = Math.Max(GameManager.key_stage, stage);
@@ -64,13 +65,11 @@ public class BattleTests : Play
         Assert.True(Hero.position.x > start + 1);
 
         EnemyController enemy = EnemyAhead(0, 1.5f);
-        EasyTouch.TouchDown(Host.Find("BtnAttack"));
-        Host.Wait(1);
+        Assert.True(Host.Touch("PointAtkSkill/BtnAttack", 1));
         Assert.True(Health(enemy) < 1);
         Assert.True(Host.Find("textBloodEnemies(Clone)") != null || Host.Find("textBloodEnemiesCrit(Clone)") != null);
 
-        EasyTouch.TouchDown(Host.Find("BtnGun"));
-        Host.Wait(0.5f);
+        Tap("PointAtkSkill/BtnGun");
         Assert.StartsWith((GameManager.maxBulletGun[0] - 1) + "/", TextAt("SystemBullet/Count"));
 
         int purse = GameManager.totalCoin;
@@ -292,6 +291,7 @@ public class BattleTests : Play
         Host.Wait(5);
         Assert.True(Shown("systemLose(Clone)"));
         Assert.Equal(ratings + 1, StoreReview.Requests);
+        Assert.False(Host.Tap("PointAtkSkill/BtnSkill1"));
 
         // The next count is even: a full-screen ad is asked for instead (none is ready).
         int asked = Advertising.InterstitialRequests;

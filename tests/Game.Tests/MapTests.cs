@@ -40,6 +40,8 @@ public class MapTests : Play
 
         Tap("UI/Top/BtnAddGem");
         Assert.True(Shown("systemShop(Clone)/Board/Gem"));
+        Assert.False(Host.Tap("UI/Top/BtnBack"));
+        Tap("systemShop(Clone)/Board/BtnClose");
         Tap("UI/Top/BtnBack");
         Host.Step();
         Assert.Equal("Main", Host.ActiveScene);

@@ -40,7 +40,7 @@ public class MenuTests : Play
     [Fact]
     public void TheDailyRewardOpensOnceADayAfterTheTutorialAndPaysInOrder()
     {
-        ToMain(PastTutorial);
+        ToMain(() => GameManager.Tutorial = 10);
         Assert.True(Shown("dailyReward(Clone)"));
         Tap("dailyReward(Clone)/Board/BtnCollect");
         Assert.Equal(22000, GameManager.totalCoin);

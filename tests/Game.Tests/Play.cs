@@ -46,7 +46,12 @@ public abstract class Play : IDisposable
         Assert.Equal("Main", Host.ActiveScene);
     }
 
-    protected static void PastTutorial() => GameManager.Tutorial = 10;
+    /// <summary>A player past the tutorial whose daily reward has already opened this session.</summary>
+    protected static void PastTutorial()
+    {
+        GameManager.Tutorial = 10;
+        GameManager.countDailyReward = 1;
+    }
 
     protected static void Tap(string path)
     {

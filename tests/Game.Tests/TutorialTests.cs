@@ -15,6 +15,8 @@ public class TutorialTests : Play
     public void ANewPlayerIsLedThroughEveryStepByThePointedButtonsAlone()
     {
         ToMain();
+        Host.Wait(0.5f);
+        Assert.False(Host.Tap("Main/BtnShop"));
         PointedTap("BtnStart");
         PointedTap("S0");
         PointedTap("BtnContinue");
