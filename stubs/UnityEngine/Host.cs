@@ -83,8 +83,7 @@ namespace UnityEngine
         public static bool Tap(string path)
         {
             Button button = Find(path)?.GetComponent<Button>();
-            if (!Tappable(button, Drawn()) || !Touch(path)) return false;
-            if (!Tappable(button, Drawn())) return false;
+            if (!Tappable(button, Drawn()) || !Touch(path) || !Tappable(button, Drawn())) return false;
             button.onClick.Invoke();
             return true;
         }
