@@ -48,7 +48,7 @@ public static class GameManager
         new int[] { 803, 432, 45 } };
     // 0-5 swords, 6-11 guns
     public static int[] attackWeapon = { 55, 990, 1980, 3850, 7480, 11000, 49, 891, 1782, 3465, 6732, 8800 };
-    public static int[] IncreaseWeapon = { 132, 138, 220, 440, 550, 2200, 119, 138, 198, 396, 495, 1760 };
+    public static int[] IncreaseWeapon = { 132, 154, 220, 440, 550, 2200, 119, 138, 198, 396, 495, 1760 };
     public static int[] infoMaster = { 4240, 9000, 320 };
     public static int[] IncreaseinfoMaster = { 730, 548, 53 };
     public static int[][] baseInfoUnit = {

@@ -194,14 +194,14 @@ public class HitTargetController : MonoBehaviour
             }
         }
 
-        // Unlike KillEnemy, the base test ignores isright. A left-facing region attack still hits
-        // a base that lies to the right.
+        // As in KillEnemy, only a right-facing attack hits the base.
         if (_monsterHouse != null)
         {
             float tempDistance = Vector2.Distance(this.transform.position, _transMonsterHouse.position);
             if (tempDistance > distanceAttackmin
                     && tempDistance < distanceAttackmax
-                    && (_transMonsterHouse.position.x >= this.transform.position.x))
+                    && (_transMonsterHouse.position.x >= this.transform.position.x)
+                    && (isright == true))
             {
                 _monsterHouse.get_hit(dmg);
             }

@@ -520,16 +520,21 @@ public class MainController : MonoBehaviour {
     }
     public void OnClickGiftcode()
     {
-        // The second URL opens only if less than 1 second of level time has passed after trying
-        // the app link.
-        float now = Time.timeSinceLevelLoad;
+        // The browser page opens a second later, unless the app link has taken the player out of
+        // the game by then (OnApplicationPause cancels it).
         //Give open the page in the app with the URL you've set up in the site
         Application.OpenURL("fb://page/YOUR_PAGE_ID");
         // if we still haven't left the app after a second, open the url in the browser
-        if (Time.timeSinceLevelLoad - now <= 1.0f)
-        {
-            Application.OpenURL("https://www.facebook.com/YOUR_PAGE_ID/");
-        }
+        Invoke("OpenPageInBrowser", 1.0f);
+    }
+    void OpenPageInBrowser()
+    {
+        Application.OpenURL("https://www.facebook.com/YOUR_PAGE_ID/");
+    }
+    void OnApplicationPause(bool pause)
+    {
+        if (pause)
+            CancelInvoke("OpenPageInBrowser");
     }
 
     /// <summary>

@@ -30,8 +30,9 @@ public class MonsterHouse : MonoBehaviour
 
         if (crrStage >= 5)
         {
-            // x % 4 is always 0..3, so this test is never true and the halving never runs.
-            if ((crrStage + 1) % 4 == 4)
+            // Destroy missions ((stage + 1) % 5 == 4, as in SpawnEnemy) from stage 8 on get half the
+            // health.
+            if ((crrStage + 1) % 5 == 4)
             {
                 healthMaxHouse = healthMaxHouse / 2;
             }

@@ -509,8 +509,12 @@ public class PlayerController : MonoBehaviour
 			GameManager.isStop = false;
 			StartCoroutine(AfterBecomeMaster());
 		}
-		// Every non-locomotion completion, including the death animations, resets the combo and
-		// skill state back to idle.
+		// Every other non-locomotion completion resets the combo and skill state back to idle; a
+		// dead hero keeps its death animation.
+		if (isDeath)
+		{
+			return;
+		}
 		CheckFinish();
 	}
 	private void checkSoundAttack(int idSound)
@@ -606,7 +610,6 @@ public class PlayerController : MonoBehaviour
 							}
 							else
 							{
-								_EffectPLayer.LoadSkill(damageSword, "Skill2_Player3", new Vector3(0, 0, 0), isright);
 								_EffectPLayer.LoadSkill(damageSword, "Skill2_Player3", new Vector3(0, 0, 0), isright);
 							}
 							break;
@@ -1236,7 +1239,7 @@ public class PlayerController : MonoBehaviour
 		damageRateMin = (int)(healthMax / 100f);
 		damageRateMax = (int)(healthMax / 30f);
 		hpBuffPerSecond = (int)(healthMax / 300f);
-		_BarHp.SetClipHp(currentHealth);
+		_BarHp.SetHpMax(healthMax);
 		WhenChangeHero();
 		// isAppear blocks movement and input until "appear" completes in AnimationComplete.
 		SetAnim("appear", false);
@@ -1272,6 +1275,7 @@ public class PlayerController : MonoBehaviour
 		damageRateMin = (int)(healthMax / 100f);
 		damageRateMax = (int)(healthMax / 30f);
 		hpBuffPerSecond = (int)(healthMax / 300f);
+		_BarHp.SetHpMax(healthMax);
 		_BarHp.SetClipHp(currentHealth);
 		_UIGamePlay.AfterBecomeMaster();
 		WhenChangeHero();

@@ -130,12 +130,16 @@ public class SpawnEnemy : MonoBehaviour
         }
     }
     /// <summary>
-    /// Replaces the pending 60-second timer so the boss appears only once, right away.
+    /// Replaces the pending 60-second timer so the boss appears only once, right away; once the
+    /// timer has fired, the boss is already out.
     /// </summary>
     public void AfterMonterHouseExplode()
     {
-        CancelInvoke("SinhBoss");
-        SinhBoss();
+        if (IsInvoking("SinhBoss"))
+        {
+            CancelInvoke("SinhBoss");
+            SinhBoss();
+        }
     }
     /// <summary>
     /// Normal stages stop spawning once MaxEnemy[crrstage] enemies exist, so kills can reach the
@@ -211,7 +215,7 @@ public class SpawnEnemy : MonoBehaviour
     /// </summary>
     void SinhBoss()
     {
-        CancelInvoke("S1");
+        CancelInvoke("Instance1");
         STogetherBoss();
         enemy = Instantiate(Resources.Load("Enemies/" + IDBoss) as GameObject, new Vector3(Random.Range(Player.transform.position.x + 3, 38), -1.8f, 0), Quaternion.identity);
         enemy.GetComponent<EnemyController>()._UIGamePlay = _UIGamePlay;

@@ -8,8 +8,8 @@ public class SystemSetting : MonoBehaviour {
 	public GameObject[] ImgOnOFFSound;
 	
 	/// <summary>
-	/// SetUpdate(true) makes the tween ignore timeScale, so the popup still opens while the game is
-	/// paused.
+	/// SetUpdate(true) makes the tweens ignore timeScale, so the popup still opens and closes while
+	/// the game is paused.
 	/// </summary>
 	void Start () {
 		board.localScale = new Vector3(0.1f,0.1f,0.1f);
@@ -41,7 +41,7 @@ public class SystemSetting : MonoBehaviour {
 	}
 	public void OnclickClose() {
 		AudioController.Instance.SoundBtnAll();
-		board.DOScale(0.1f,0.25f).SetEase(Ease.Linear).OnComplete(DestroyObject);
+		board.DOScale(0.1f,0.25f).SetEase(Ease.Linear).SetUpdate(true).OnComplete(DestroyObject);
 	}
 	void DestroyObject() {
 		Destroy(this.gameObject);

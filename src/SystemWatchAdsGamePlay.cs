@@ -44,15 +44,15 @@ public class SystemWatchAdsGamePlay : MonoBehaviour
         }
     }
     /// <summary>
-    /// Candidates are the swords above the current one (ids up to 5) and the guns above the current
-    /// one (ids 6–9). With everything owned it falls back to id 10 or 11, so spriteBonus needs at
-    /// least 12 entries.
+    /// Candidates are the swords above the current one (ids 0–4 for swords 1–5) and the guns above
+    /// the current one (ids 5–9 for guns 1–5), as UIGamePlay.WatchVideoSuccess reads them. With
+    /// everything owned it falls back to id 10 or 11, so spriteBonus needs at least 12 entries.
     /// </summary>
     void SetReward()
     {
-        int idStartSword = GameManager.idSword + 1;
-        int idStartGun = GameManager.idGun + 6;
-        for (int i = idStartSword; i < 6; i++)
+        int idStartSword = GameManager.idSword;
+        int idStartGun = GameManager.idGun + 5;
+        for (int i = idStartSword; i < 5; i++)
         {
             listBonus.Add(i);
         }

@@ -38,7 +38,7 @@ public class SystemWeapon : MonoBehaviour
     /// </summary>
     private int[] IncreaseWeapon = new int[12]
     {
-        132,138,220,440,550,2200,
+        132,154,220,440,550,2200,
         119,138,198,396,495,1760,
     };
     /// <summary>

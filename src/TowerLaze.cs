@@ -30,8 +30,7 @@ public class TowerLaze : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		// Time also builds up while stopped, and ShootBeamInDir adds it again, so the timer runs
-		// about twice as fast while the beam is on.
+		// Time also builds up while stopped, as for the other towers.
 		current_time += Time.deltaTime;
 		if (!GameManager.isStop) {
 			hit = Physics2D.BoxCast (pointRay.position, new Vector2 (.1f, 10f), 0, Vector2.right, 50, LayerMask1);
@@ -64,7 +63,6 @@ public class TowerLaze : MonoBehaviour {
 		// The beam ends 0.2 units short of the hit point, back toward the tower.
 		vector3 = hit.point - dir.normalized * .2f;
 
-		current_time += Time.deltaTime;
 		if(current_time > 1f){
 			// The hit collider must carry EnemyController.
 			hit.collider.gameObject.GetComponent<EnemyController> ().get_hitPlayer (damageTower,true);

@@ -71,8 +71,9 @@ public class TowerTrap : MonoBehaviour {
 		}
 	}
 	void ActiveSkill(Spine.AnimationState state, int trackIndex, Spine.Event e){
-		if (e.Data.name == "attack1_1") {
-			// Uses the hit from the last scan; the event can fire after that target has left.
+		// Uses the hit from the last scan; the event can fire after that target has left, and then
+		// no shot is made.
+		if (e.Data.name == "attack1_1" && hit.collider != null) {
 			GameObject a = Instantiate (bullet, hit.collider.transform.position, Quaternion.identity);
 			a.GetComponent<BulletTrap> ()._towerTrap = this;
 		}

@@ -88,14 +88,14 @@ public class UIGamePlay : MonoBehaviour
         crrStage = GameManager.stage;
         _skillUI = GetComponent<SkillUIController>();
         // Stages below 75 are shown 1-based, so stage 0 reads "Stage 1". From 75 on, the
-        // world-space label counts from the offset, so stage 76 reads as 1.
+        // world-space label is 1-based too, so stage 75 reads as 1.
         if (crrStage < 75)
         {
             textStage.text = I2.Loc.ScriptLocalization.Get("UIText/SelectMap_Stage") + " " + (crrStage + 1);
         }
         else
         {
-            textStage.text = I2.Loc.ScriptLocalization.Get("UIText/SelectMap_WorldSpace") + " " + (crrStage - 75);
+            textStage.text = I2.Loc.ScriptLocalization.Get("UIText/SelectMap_WorldSpace") + " " + (crrStage - 74);
         }
         //=========================
         AdsVideoController._UIGamePlay = this;

@@ -137,6 +137,12 @@ namespace UnityEngine
             foreach (MonoBehaviour b in behaviours.Where(b => !b.destroyed).ToList()) Send(b, "OnApplicationQuit");
         }
 
+        /// <summary>Sends the application's pause message, as the engine does when the player leaves the game and comes back.</summary>
+        public static void Pause(bool paused)
+        {
+            foreach (MonoBehaviour b in behaviours.Where(b => !b.destroyed).ToList()) Send(b, "OnApplicationPause", paused);
+        }
+
         /// <summary>What the screen shows: active objects with their texts, buttons and bars.</summary>
         public static string Describe()
         {
@@ -333,6 +339,8 @@ namespace UnityEngine
 
         internal static void CancelInvoke(MonoBehaviour b, string name) =>
             invokes.RemoveAll(i => i.b == (object)b && (name == null || i.name == name));
+
+        internal static bool IsInvoking(MonoBehaviour b, string name) => invokes.Any(i => i.b == (object)b && i.name == name);
 
         static void RunInvokes()
         {

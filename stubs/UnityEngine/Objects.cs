@@ -145,6 +145,7 @@ namespace UnityEngine
         public void Invoke(string methodName, float time) => Host.AddInvoke(this, methodName, time);
         public void CancelInvoke(string methodName) => Host.CancelInvoke(this, methodName);
         public void CancelInvoke() => Host.CancelInvoke(this, null);
+        public bool IsInvoking(string methodName) => Host.IsInvoking(this, methodName);
         public Coroutine StartCoroutine(IEnumerator routine) => Host.StartCoroutine(this, routine);
         public void StopAllCoroutines() => Host.StopCoroutines(this);
         public static void print(object message) => Debug.Log(message);

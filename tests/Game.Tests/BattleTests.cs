@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using EasyMobile;
 using HedgehogTeam.EasyTouch;
@@ -87,6 +88,33 @@ public class BattleTests : Play
         Assert.True(Shown("BtnSkill1/Cooldown"));
         Host.Wait(21);
         Assert.True(At<Button>("PointAtkSkill/BtnSkill1").interactable);
+
+        // A drop that lands on the ground is pushed back up.
+        EnemyAhead(0, 3).get_hitPlayer(1000000, true);
+        Rigidbody2D drop = Host.Find("_itemDrop(Clone)").GetComponent<Rigidbody2D>();
+        float push = 0;
+        for (int frame = 0; frame < 60; frame++)
+        {
+            float before = drop.velocity.y;
+            Host.Step();
+            if (before < 0) push = Math.Max(push, drop.velocity.y - before);
+        }
+        Assert.True(push > 1);
+        NoErrors();
+    }
+
+    [Fact]
+    public void TheThirdHerosSecondSkillStrikesOnce()
+    {
+        ToBattle(0, () => { GameManager.idHero = 2; GameManager.levelHero[2] = 1; });
+        Tap("UINormal/BtnSkill2");
+        int most = 0;
+        for (int frame = 0; frame < 120; frame++)
+        {
+            most = Math.Max(most, Enumerable.Range(0, Hero.childCount).Count(i => Hero.GetChild(i).name == "Skill2_Player3(Clone)"));
+            Host.Step();
+        }
+        Assert.Equal(1, most);
         NoErrors();
     }
 
@@ -170,9 +198,14 @@ public class BattleTests : Play
         Assert.True(Health(struck) < 1);
         Host.Find("Tower1").SetActive(true);
         Host.Find("Tower2").SetActive(false);
-        EnemyController burnt = EnemyAhead(0, -1);
+        EnemyController burnt = EnemyAhead(10, -1);
+        int beams = 0;
+        UnityEngine.Events.UnityAction<EventParam> count = e => beams += e.data == (object)burnt.transform ? 1 : 0;
+        EventManager.RegisterListener("GetHit", count);
         Host.Wait(3);
+        EventManager.RemoveListener("GetHit", count);
         Assert.True(Health(burnt) < 1);
+        Assert.InRange(beams, 2, 3);
 
         // The trap tower sits on the enemy's side and blasts the player's side in front of it.
         PlayerController hero = At<PlayerController>("Player");
@@ -220,7 +253,11 @@ public class BattleTests : Play
     public void TheSupplyPlaneOffersAnAdBonusOnlyWhenAnAdIsReady()
     {
         // A strong hero and house hold until the plane comes; seed 1 is a run where it comes.
-        ToMain(() => { PastTutorial(); GameManager.levelHero[0] = 20; GameManager.levelTower[0] = 10; });
+        ToMain(() =>
+        {
+            PastTutorial(); GameManager.levelHero[0] = 20; GameManager.levelTower[0] = 10;
+            GameManager.idSword = GameManager.idGun = 4; GameManager.levelWeapon[4] = GameManager.levelWeapon[10] = 1;
+        });
         Tap("Main/PointBtn/BtnStart");
         Tap("Map/0/S0");
         Tap("Board/Info/BtnContinue");
@@ -240,6 +277,7 @@ public class BattleTests : Play
         Advertising.FinishRewardedAdForTest(true);
         Assert.Equal(1, Time.timeScale);
         int bonus = AdsVideoController.idBonus;
+        Assert.Contains(bonus, new[] { 4, 9 });
         Assert.NotNull(Host.Find(bonus < 5 ? "Player/Player0_Sword" + (bonus + 1) + "(Clone)" : "Player/Player0_Gun" + (bonus - 4) + "(Clone)"));
         NoErrors();
     }
@@ -279,6 +317,43 @@ public class BattleTests : Play
         Tap("systemWin(Clone)/BtnHome");
         Host.Wait(1);
         Assert.Equal("Main", Host.ActiveScene);
+        NoErrors();
+    }
+
+    [Fact]
+    public void ADestroyMissionsHouseHasHalfTheHealth()
+    {
+        ToBattle(8);
+        Assert.Equal("Destroy the monster house", TextAt("UpperLeft/Mission"));
+        At<MonsterHouse>("MonsterHouse").get_hit((5000 + 5000 * 8) / 2);
+        Host.Wait(5);
+        Assert.True(Shown("systemWin(Clone)"));
+        NoErrors();
+    }
+
+    [Fact]
+    public void TheBossTimerBringsOneBossWhoseEscortAloneKeepsSpawning()
+    {
+        ToBattle(4);
+        Func<int> bosses = () => GameManager.AllEnemies.Count(e => e != null && e.GetComponent<EnemyController>().typeOfEnemy >= 12);
+        for (int second = 0; second < 70 && bosses() == 0; second++)
+        {
+            KillEveryEnemy();
+            Host.Wait(1);
+        }
+        Assert.Equal(1, bosses());
+        var seen = new HashSet<GameObject>(GameManager.AllEnemies);
+        int before = seen.Count;
+        for (int frame = 0; frame < 12 / Host.FrameTime; frame++)
+        {
+            Host.Step();
+            seen.UnionWith(GameManager.AllEnemies);
+        }
+        Assert.InRange(seen.Count - before, 4, 6);
+
+        At<MonsterHouse>("MonsterHouse").get_hit(100000000);
+        Host.Step();
+        Assert.Equal(1, bosses());
         NoErrors();
     }
 
@@ -324,6 +399,7 @@ public class BattleTests : Play
         while (hero.currentHealth > 0) hero.get_hitEnemy(100000);
         Host.Wait(5);
         Assert.True(Shown("systemLose(Clone)"));
+        Assert.Equal("dead2", Hero.GetComponentInChildren<SkeletonAnimation>().AnimationName);
         Tap("systemLose(Clone)/BtnReplay");
         Host.Wait(1);
         Assert.Equal(("GamePlay", 0), (Host.ActiveScene, GameManager.stage));

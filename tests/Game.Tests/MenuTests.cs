@@ -166,7 +166,17 @@ public class MenuTests : Play
         Assert.Equal(1, GameManager.key_rate);
         Assert.Equal("market://details?id=" + Application.identifier, Application.OpenedURLs[0]);
         Tap("Main/BtnGiftCode");
+        Assert.Equal(2, Application.OpenedURLs.Count);
+        Host.Wait(1);
         Assert.Equal(3, Application.OpenedURLs.Count);
+        Assert.StartsWith("https://", Application.OpenedURLs[2]);
+
+        // The page opened in its app, taking the player out of the game: no browser page after.
+        Tap("Main/BtnGiftCode");
+        Host.Pause(true);
+        Host.Pause(false);
+        Host.Wait(2);
+        Assert.Equal(4, Application.OpenedURLs.Count);
         NoErrors();
     }
 
