@@ -72,8 +72,9 @@ public class TowerTrap : MonoBehaviour {
 	}
 	void ActiveSkill(Spine.AnimationState state, int trackIndex, Spine.Event e){
 		// Uses the hit from the last scan; the event can fire after that target has left, and then
-		// no shot is made.
-		if (e.Data.name == "attack1_1" && hit.collider != null) {
+		// no shot is made (the scan may find nothing, or something out of range such as the far
+		// house).
+		if (e.Data.name == "attack1_1" && hit.collider != null && distance < distanceAttack) {
 			GameObject a = Instantiate (bullet, hit.collider.transform.position, Quaternion.identity);
 			a.GetComponent<BulletTrap> ()._towerTrap = this;
 		}

@@ -213,6 +213,16 @@ public class BattleTests : Play
         float full = hero.currentHealth;
         Host.Wait(4);
         Assert.True(hero.currentHealth < full);
+
+        // The hero steps back out of range while the trap swings: its shot is not made on the far house.
+        SkeletonAnimation trap = At<SkeletonAnimation>("Tower3");
+        for (int frame = 0; frame < 150 && trap.AnimationName != "attack1"; frame++) Host.Step();
+        hero.transform.position = new Vector3(20, -1.4f, 0);
+        for (int frame = 0; frame < 30; frame++)
+        {
+            Host.Step();
+            Assert.True(Host.Find("BulletTrap(Clone)") == null || Host.Find("BulletTrap(Clone)").transform.position.x > 20);
+        }
         NoErrors();
     }
 
