@@ -103,11 +103,11 @@ public class EnemyController : MonoBehaviour
 
 	private void SetDataEnemy()
 	{
-		int a = GameManager.stage;
-		healthMax = GameManager.healthAllEnemy[typeOfEnemy] * GameManager.hesoMau[a];
+		int stage = GameManager.stage;
+		healthMax = GameManager.healthAllEnemy[typeOfEnemy] * GameManager.hesoMau[stage];
 		// Integer arithmetic: for example 10 * 6 / (2 + 1) at stage 2 gives 20, and the fraction
 		// is dropped.
-		damageEnemy = GameManager.damageAllEnemy[typeOfEnemy] * GameManager.hesoDamage[a] / (a + 1);
+		damageEnemy = GameManager.damageAllEnemy[typeOfEnemy] * GameManager.hesoDamage[stage] / (stage + 1);
 
 		currentHealth = healthMax;
 		currentspeed = speed;
@@ -178,8 +178,7 @@ public class EnemyController : MonoBehaviour
 						break;
 					case 2:
 						
-						Vector3 dir = posPlayer.position - (transform.position + new Vector3(-1.2f, 1.8f, 0));
-						_GunTarget.LoadBulletEnemyDir("Bullet_Enemy3", new Vector3(-1.2f, 2.6f, 0f), 300f, dir);
+						_GunTarget.LoadBulletEnemyDir("Bullet_Enemy3", new Vector3(-1.2f, 2.6f, 0f), 300f, posPlayer.position - (transform.position + new Vector3(-1.2f, 1.8f, 0)));
 						break;
 					case 3:
 						
@@ -390,7 +389,7 @@ public class EnemyController : MonoBehaviour
 	/// </summary>
 	public void get_hitPlayer(int damage, bool isBullet)
 	{
-		int mau = Random.Range(0, 100);
+		int critRoll = Random.Range(0, 100);
 
 		bool head = false;
 		
@@ -399,7 +398,7 @@ public class EnemyController : MonoBehaviour
 			// A flying enemy can only be hurt by bullets.
 			if((isFly && isBullet) || !isFly)
 			{
-				if(mau > 80)
+				if(critRoll > 80)
 				{
 					damage = damage * 3/2;
 					head = true;
@@ -431,13 +430,13 @@ public class EnemyController : MonoBehaviour
 
 			if(typeOfEnemy < 12)
 			{
-				float mauTiGen = Random.Range(0f, 100f);
+				float dropRoll = Random.Range(0f, 100f);
 				// Loot roll: 45% item drop, 20% coins, 35% nothing.
-				if(mauTiGen < 45f)
+				if(dropRoll < 45f)
 				{
 					InstanceItemDrop();
 				}
-				else if(mauTiGen < 65f)
+				else if(dropRoll < 65f)
 				{
 					StartCoroutine(InstanceCoinDrop());
 				}
@@ -754,8 +753,8 @@ public class EnemyController : MonoBehaviour
 		// in the same frame.
 		for(int i = 0 ; i < 8 ; i++)
 		{
-			var cs = Instantiate(_coin, posInstance, Quaternion.identity).GetComponent<Rigidbody2D>();
-			cs.AddForce(new Vector2(Random.Range(-0.3f, 0.3f), Random.Range(1.2f, 1.6f)) * 350f);
+			var coinBody = Instantiate(_coin, posInstance, Quaternion.identity).GetComponent<Rigidbody2D>();
+			coinBody.AddForce(new Vector2(Random.Range(-0.3f, 0.3f), Random.Range(1.2f, 1.6f)) * 350f);
 			yield return new WaitForSeconds(0.005f);
 		}
 	}

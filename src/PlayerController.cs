@@ -134,7 +134,7 @@ public class PlayerController : MonoBehaviour
 		playerchild[1] = Instantiate(Resources.Load("PlayerGun/Player" + typeOfPlayer + "_Gun" + idGun)) as GameObject;
 		// Slot 0 is the sword body, slot 1 the gun body and slot 2 the master body. Other code
 		// indexes playerchild by these positions and loops over exactly three.
-		playerchild[2] = Instantiate(Master) as GameObject;
+		playerchild[2] = Instantiate(Master);
 		SetPosChildStart();
 	}
 	private void SetPosChildStart()
@@ -335,13 +335,13 @@ public class PlayerController : MonoBehaviour
 		rigi.velocity = Vector2.zero;
 	}
 	/// <summary>
-	/// a uses the same codes as Run. Diagonal movement stops adding vertical speed once y reaches
+	/// direction uses the same codes as Run. Diagonal movement stops adding vertical speed once y reaches
 	/// the band edge. Case 2 uses a narrower band and keeps the previous velocity when it is
 	/// outside that band.
 	/// </summary>
-	private void checkUpdown(int a)
+	private void checkUpdown(int direction)
 	{
-		switch (a)
+		switch (direction)
 		{
 			case 0:
 				if (UpandDown == 1)
@@ -1164,7 +1164,7 @@ public class PlayerController : MonoBehaviour
 	{
 		bool temp = true;
 		// Returns false once health is below 20% of the current max health.
-		if ((float)currentHealth / (float)healthMax < 0.2f)
+		if (currentHealth / healthMax < 0.2f)
 		{
 			temp = false;
 		}
@@ -1203,15 +1203,15 @@ public class PlayerController : MonoBehaviour
 		WhenChangeHeroAdsVideo(1);
 		WhenChangeHero();
 	}
-	private void WhenChangeHeroAdsVideo(int idd)
+	private void WhenChangeHeroAdsVideo(int slot)
 	{
-		Transform _childtrans = playerchild[idd].transform;
+		Transform _childtrans = playerchild[slot].transform;
 		_childtrans.parent = _trans;
 		_childtrans.localPosition = Vector3.zero;
 		_childtrans.localScale = Vector3.one;
 		for (int i = 0; i < 3; i++)
 		{
-			if (i != idd)
+			if (i != slot)
 			{
 				playerchild[i].SetActive(false);
 			}

@@ -51,23 +51,20 @@ public class TowerLaze : MonoBehaviour {
 	}
 	public void attack(){
 		
-		Vector3 dir = hit.collider.transform.position + new Vector3(0,2,0) - pointAttack.position;
-		ShootBeamInDir(dir);
+		ShootBeamInDir(hit.collider.transform.position + new Vector3(0,2,0) - pointAttack.position);
 	}
 	void ShootBeamInDir(Vector2 dir) {
 		line.positionCount = 2;
 		line.SetPosition(0, pointAttack.position);
 
-		Vector3 vector3 = Vector3.zero;
-
 		// The beam ends 0.2 units short of the hit point, back toward the tower.
-		vector3 = hit.point - dir.normalized * .2f;
+		Vector3 beamEnd = hit.point - dir.normalized * .2f;
 
 		if(current_time > 1f){
 			// The hit collider must carry EnemyController.
 			hit.collider.gameObject.GetComponent<EnemyController> ().get_hitPlayer (damageTower,true);
 			current_time = 0;
 		}
-		line.SetPosition (1, vector3);
+		line.SetPosition (1, beamEnd);
 	}
 }

@@ -13,7 +13,7 @@ public class TowerTrap : MonoBehaviour {
 	float distance, current_time;
 	bool isAttacking;
 	int damageTower;
-	int IncreaseTower3;
+	int stageLevel;
 	// Use this for initialization
 	void Start () {
 		skeleton.state.Complete += CompleteAnim;
@@ -23,8 +23,8 @@ public class TowerTrap : MonoBehaviour {
 		LayerMask1 = ~(1 << LayerMask.NameToLayer ("Enemy") | 1 << LayerMask.NameToLayer ("Bullet") | 1 << LayerMask.NameToLayer ("EnemyFly") | 1 << LayerMask.NameToLayer ("MonsterHouse") | 1 << LayerMask.NameToLayer ("Platform") | 1 << LayerMask.NameToLayer ("Item"));
 		// Rises by one every 40 stages; key_stage 119 gives index 3, so 200 + 1232 = 1432. The
 		// table has ten entries, so key_stage must stay below 399.
-		IncreaseTower3 = (GameManager.key_stage+1)/40; // 40 màn nhân lên 1 lần
-		damageTower = 200 + IncreaseTower2[IncreaseTower3];
+		stageLevel = (GameManager.key_stage+1)/40; // 40 màn nhân lên 1 lần
+		damageTower = 200 + IncreaseTower2[stageLevel];
 	}
 	
 	// Update is called once per frame
@@ -75,8 +75,8 @@ public class TowerTrap : MonoBehaviour {
 		// no shot is made (the scan may find nothing, or something out of range such as the far
 		// house).
 		if (e.Data.name == "attack1_1" && hit.collider != null && distance < distanceAttack) {
-			GameObject a = Instantiate (bullet, hit.collider.transform.position, Quaternion.identity);
-			a.GetComponent<BulletTrap> ()._towerTrap = this;
+			GameObject shot = Instantiate (bullet, hit.collider.transform.position, Quaternion.identity);
+			shot.GetComponent<BulletTrap> ()._towerTrap = this;
 		}
 	}
 	public GameObject bullet;

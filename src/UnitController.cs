@@ -359,9 +359,7 @@ public class UnitController : MonoBehaviour
                     else
                     {
                         // The vector aims at 1.8 units above the flying target's origin.
-                        Vector3 dir = hit.collider.transform.position + new Vector3(0f, 1.8f, 0f) - _trans.position;
-
-                        _GunTarget.LoadBulletUp("Bullet_ChuoiPhapSu", new Vector3(1f, 0.9f, 0f), 400, dir);
+                        _GunTarget.LoadBulletUp("Bullet_ChuoiPhapSu", new Vector3(1f, 0.9f, 0f), 400, hit.collider.transform.position + new Vector3(0f, 1.8f, 0f) - _trans.position);
                     }
                     _GunTarget.LoadEffGunBulletStraight("Bullet_ChuoiPhapSu", new Vector3(0.9f, 0.9f, 0f));
                     break;
@@ -373,9 +371,7 @@ public class UnitController : MonoBehaviour
                     }
                     else
                     {
-                        Vector3 dir1 = hit.collider.transform.position + new Vector3(0f, 1.8f, 0f) - _trans.position;
-
-                        _GunTarget.LoadBulletUp("Bullet_PinoDoTham", new Vector3(0.75f, 0.9f, 0f), 400, dir1);
+                        _GunTarget.LoadBulletUp("Bullet_PinoDoTham", new Vector3(0.75f, 0.9f, 0f), 400, hit.collider.transform.position + new Vector3(0f, 1.8f, 0f) - _trans.position);
                     }
                     _GunTarget.LoadEffGunBulletStraight("Bullet_PinoDoTham", new Vector3(0.75f, 0.9f, 0f));
                     break;
@@ -475,18 +471,18 @@ public class UnitController : MonoBehaviour
     {
         // Armor is subtracted before the clamp, so even heavy armor still lets the minimum damage
         // through.
-        int d = damage - armor;
+        int newDamage = damage - armor;
 
-        if (d > damageRateMax)
+        if (newDamage > damageRateMax)
         {
-            d = damageRateMax;
+            newDamage = damageRateMax;
         }
-        else if (d < damageRateMin)
+        else if (newDamage < damageRateMin)
         {
-            d = damageRateMin;
+            newDamage = damageRateMin;
         }
 
-        currentHealth -= d;
+        currentHealth -= newDamage;
         _BarHp.SetClipHp(currentHealth);
 
         InstanceEffHit();
@@ -494,7 +490,7 @@ public class UnitController : MonoBehaviour
 
         AudioController.Instance.SoundHurt();
 
-        EventManager.TriggerEvent("GetHitEnemy", _trans, false, d);
+        EventManager.TriggerEvent("GetHitEnemy", _trans, false, newDamage);
 
         // isDeath keeps hits after death from triggering a second death animation or decrementing
         // the unit count again.
