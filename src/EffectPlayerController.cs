@@ -31,7 +31,7 @@ public class EffectPlayerController : MonoBehaviour {
         idGun = GameManager.idGun;
         typePlayer = GameManager.idHero;
         // Starts with a full magazine for the gun chosen in GameManager.
-        countBullet = (int)GameManager.maxBulletGun[idGun];
+        countBullet = GameManager.maxBulletGun[idGun];
         // Starts the refill loop; TinhBullet reschedules itself, so ammo rises by one per second
         // for this object's lifetime.
         Invoke("TinhBullet", 1);
@@ -146,7 +146,7 @@ public class EffectPlayerController : MonoBehaviour {
     public void TinhLaiBullet(int _idGun)
     {
         idGun = _idGun;
-        countBullet =(int)GameManager.maxBulletGun[idGun];
+        countBullet = GameManager.maxBulletGun[idGun];
 
     }
     /// <summary>
@@ -169,7 +169,7 @@ public class EffectPlayerController : MonoBehaviour {
         int idanhien = 0;
         // Fraction of the magazine left, mapped to 0..10 lit segments: for example 7 of 20 is
         // 0.35, which gives 3 segments; only an exactly full magazine lights 10.
-        percen = (float)countBullet / (float)(GameManager.maxBulletGun[idGun]);
+        percen = (float)countBullet / GameManager.maxBulletGun[idGun];
         if (percen == 1)
         {
             idanhien = 10;
@@ -236,58 +236,58 @@ public class EffectPlayerController : MonoBehaviour {
     //Load Skill
     public void LoadSkill(int damage,string name, Vector3 pos, bool isright)
     {
-        int prite = 1;
+        int rate = 1;
         if (!isright)
         {
-            prite = -1;
+            rate = -1;
         }
         // pos is given for facing right; its x is mirrored when facing left before adding it to
         // the player's position.
-        GameObject cl = Instantiate(Resources.Load("BulletPlayer/" + name), _trans.position + new Vector3(pos.x * prite, pos.y, pos.z), Quaternion.identity) as GameObject;
+        GameObject skill = Instantiate(Resources.Load("BulletPlayer/" + name), _trans.position + new Vector3(pos.x * rate, pos.y, pos.z), Quaternion.identity) as GameObject;
         // The prefab must carry SkillPlayerController, which gets the damage, the facing and the
         // player's hit target.
-        cl.GetComponent<SkillPlayerController>().SetDamage(damage, isright, _playerCon._HitTarget);
+        skill.GetComponent<SkillPlayerController>().SetDamage(damage, isright, _playerCon._HitTarget);
         // Parented to the player so the skill moves with them.
-        cl.transform.SetParent(_trans);
-        cl.transform.localScale = new Vector3(prite, 1, 1);
+        skill.transform.SetParent(_trans);
+        skill.transform.localScale = new Vector3(rate, 1, 1);
     }
 
     public void LoadEff(float time,string name, Vector3 pos, bool isright)
     {
-        int prite = 1;
+        int rate = 1;
         if (!isright)
         {
-            prite = -1;
+            rate = -1;
         }
-        GameObject cl = Instantiate(Resources.Load("BulletPlayer/" + name), _trans.position + new Vector3(pos.x * prite, pos.y, pos.z), Quaternion.identity) as GameObject;
-        cl.transform.SetParent(_trans);
-        cl.transform.localScale = new Vector3(prite, 1, 1);
+        GameObject eff = Instantiate(Resources.Load("BulletPlayer/" + name), _trans.position + new Vector3(pos.x * rate, pos.y, pos.z), Quaternion.identity) as GameObject;
+        eff.transform.SetParent(_trans);
+        eff.transform.localScale = new Vector3(rate, 1, 1);
         // Pure visual with no damage, removed after time seconds.
-        Destroy(cl, time);
+        Destroy(eff, time);
     }
 
     public void LoadBulletStraight(string name, Vector3 pos, float force, bool isright)
     {
-        int prite = 1;
+        int rate = 1;
         if (!isright)
         {
-            prite = -1;
+            rate = -1;
         }
         if (countBullet > 0)
         {
             checkSoundGun();
             // The muzzle flash sits 0.1 closer to the player than the bullet and is parented so it
             // follows the gun.
-            GameObject _eff = Instantiate(Resources.Load("BulletPlayer/Eff_Gun_" + name), _trans.position + new Vector3((pos.x - 0.1f) * prite, pos.y, pos.z), Quaternion.identity) as GameObject;
+            GameObject _eff = Instantiate(Resources.Load("BulletPlayer/Eff_Gun_" + name), _trans.position + new Vector3((pos.x - 0.1f) * rate, pos.y, pos.z), Quaternion.identity) as GameObject;
             _eff.transform.SetParent(_trans);
-            _eff.transform.localScale = new Vector3(prite, 1, 1);
+            _eff.transform.localScale = new Vector3(rate, 1, 1);
             // The bullet is not parented, so it flies on its own once the force is applied.
-            GameObject cl = Instantiate(Resources.Load("BulletPlayer/" + name), _trans.position + new Vector3(pos.x * prite, pos.y, pos.z), Quaternion.identity) as GameObject;
-            cl.GetComponent<Rigidbody2D>().AddForce(Vector2.right * prite * force);
-            cl.GetComponent<BulletController>().damageBl = damageBullet;
-            cl.transform.localScale = new Vector3(prite, 1, 1);
+            GameObject bullet = Instantiate(Resources.Load("BulletPlayer/" + name), _trans.position + new Vector3(pos.x * rate, pos.y, pos.z), Quaternion.identity) as GameObject;
+            bullet.GetComponent<Rigidbody2D>().AddForce(Vector2.right * rate * force);
+            bullet.GetComponent<BulletController>().damageBl = damageBullet;
+            bullet.transform.localScale = new Vector3(rate, 1, 1);
             // Every shot is removed after 0.5 s whether or not it hit anything.
-            Destroy(cl, 0.5f);
+            Destroy(bullet, 0.5f);
             // While isPower is on the player shoots without spending ammo, but the bar is still
             // refreshed.
             if (!_playerCon.isPower)
@@ -306,20 +306,20 @@ public class EffectPlayerController : MonoBehaviour {
     public void LoadBulletLaserStraight(string name, Vector3 pos, float force, bool isright)
     {
         Debug.Log("Co vao");
-        int prite = 1;
+        int rate = 1;
         if (!isright)
         {
-            prite = -1;
+            rate = -1;
         }
         if (countBullet > 0)
         {
             checkSoundGun();
            
             // The laser is parented to the player, so it follows them during its 0.5 s life.
-            GameObject cl = Instantiate(Resources.Load("BulletPlayer/" + name), _trans.position + new Vector3(pos.x * prite, pos.y, pos.z), Quaternion.identity) as GameObject;
-            cl.transform.SetParent(_trans);
-            cl.transform.localScale = new Vector3(prite, 1, 1);
-            Destroy(cl, 0.5f);
+            GameObject laser = Instantiate(Resources.Load("BulletPlayer/" + name), _trans.position + new Vector3(pos.x * rate, pos.y, pos.z), Quaternion.identity) as GameObject;
+            laser.transform.SetParent(_trans);
+            laser.transform.localScale = new Vector3(rate, 1, 1);
+            Destroy(laser, 0.5f);
             if (!_playerCon.isPower)
             {
                 countBullet--;
@@ -334,27 +334,27 @@ public class EffectPlayerController : MonoBehaviour {
 
     public void LoadBulletUp(string name,Vector3 pos,float force,bool isright)
     {
-        int prite = 1;
+        int rate = 1;
         if (!isright)
         {
-            prite = -1;
+            rate = -1;
         }
         // Fixed upward direction: about 21.8 degrees for a right shot and about 158.2 degrees for
         // a left shot, from Atan2(0.4, ±1).
-        Vector2 vect = new Vector2(prite, 0.4f);
+        Vector2 vect = new Vector2(rate, 0.4f);
 
         // The sprite is rotated instead of mirrored, so no negative localScale is applied here.
         float angleZ = Mathf.Atan2(vect.y, vect.x) * Mathf.Rad2Deg;
         if (countBullet > 0)
         {
             checkSoundGun();
-            GameObject _eff = Instantiate(Resources.Load("BulletPlayer/Eff_Gun_" + name), _trans.position + new Vector3((pos.x - 0.1f) * prite, pos.y, pos.z), Quaternion.Euler(new Vector3(0, 0, angleZ))) as GameObject;
+            GameObject _eff = Instantiate(Resources.Load("BulletPlayer/Eff_Gun_" + name), _trans.position + new Vector3((pos.x - 0.1f) * rate, pos.y, pos.z), Quaternion.Euler(new Vector3(0, 0, angleZ))) as GameObject;
             _eff.transform.SetParent(_trans);
-            GameObject cl = Instantiate(Resources.Load("BulletPlayer/" + name), _trans.position + new Vector3(pos.x * prite, pos.y, pos.z), Quaternion.Euler(new Vector3(0, 0, angleZ))) as GameObject;
+            GameObject bullet = Instantiate(Resources.Load("BulletPlayer/" + name), _trans.position + new Vector3(pos.x * rate, pos.y, pos.z), Quaternion.Euler(new Vector3(0, 0, angleZ))) as GameObject;
             // vect is not normalized, so the push is about 1.08 times force.
-            cl.GetComponent<Rigidbody2D>().AddForce(vect * force);
-            cl.GetComponent<BulletController>().damageBl = damageBullet;
-            Destroy(cl, 0.5f);
+            bullet.GetComponent<Rigidbody2D>().AddForce(vect * force);
+            bullet.GetComponent<BulletController>().damageBl = damageBullet;
+            Destroy(bullet, 0.5f);
             if (!_playerCon.isPower)
             {
                 countBullet--;
@@ -369,21 +369,21 @@ public class EffectPlayerController : MonoBehaviour {
 
     public void LoadBulletLaserUp(string name, Vector3 pos, float force, bool isright)
     {
-        int prite = 1;
+        int rate = 1;
         if (!isright)
         {
-            prite = -1;
+            rate = -1;
         }
-        Vector2 vect = new Vector2(prite, 0.4f);
+        Vector2 vect = new Vector2(rate, 0.4f);
 
         float angleZ = Mathf.Atan2(vect.y, vect.x) * Mathf.Rad2Deg;
         if (countBullet > 0)
         {
             checkSoundGun();
            
-            GameObject cl = Instantiate(Resources.Load("BulletPlayer/" + name), _trans.position + new Vector3(pos.x * prite, pos.y, pos.z), Quaternion.Euler(new Vector3(0, 0, angleZ))) as GameObject;
-            cl.transform.SetParent(_trans);
-            Destroy(cl, 0.5f);
+            GameObject laser = Instantiate(Resources.Load("BulletPlayer/" + name), _trans.position + new Vector3(pos.x * rate, pos.y, pos.z), Quaternion.Euler(new Vector3(0, 0, angleZ))) as GameObject;
+            laser.transform.SetParent(_trans);
+            Destroy(laser, 0.5f);
             if (!_playerCon.isPower)
             {
                 countBullet--;

@@ -12,16 +12,16 @@ public class GunTargetController : MonoBehaviour {
 
     public void LoadBulletStraight(string name, Vector3 pos, float force)
     {
-        GameObject cl = Instantiate(Resources.Load("BulletOther/" + name), transform.position + new Vector3(pos.x, pos.y, pos.z), Quaternion.identity) as GameObject;
+        GameObject bullet = Instantiate(Resources.Load("BulletOther/" + name), transform.position + pos, Quaternion.identity) as GameObject;
         // Ally straight shots always fly to the right, with no facing flip.
-        cl.GetComponent<Rigidbody2D>().AddForce(Vector2.right * force);
-        BulletController _BulletController = cl.GetComponent<BulletController>();
+        bullet.GetComponent<Rigidbody2D>().AddForce(Vector2.right * force);
+        BulletController _BulletController = bullet.GetComponent<BulletController>();
         _BulletController.damageBl = damageBullet;
         // Taken from this object's components, unlike LoadEffectHaveEvent, which uses the
         // serialized _hitTarget.
         _BulletController._hitTarget = GetComponent<HitTargetController>();
 
-        Destroy(cl, 0.6f);
+        Destroy(bullet, 0.6f);
     }
 
     public void LoadEffGunBulletStraight(string name, Vector3 pos)
@@ -33,21 +33,21 @@ public class GunTargetController : MonoBehaviour {
     public void LoadBulletUp(string name, Vector3 pos, float force, Vector2 dir)
     {
         float angleZ = Mathf.Atan2(dir.y, dir.x) * Mathf.Rad2Deg;
-        GameObject cl = Instantiate(Resources.Load("BulletOther/" + name), transform.position + new Vector3(pos.x, pos.y, pos.z), Quaternion.Euler(new Vector3(0, 0, angleZ))) as GameObject;
+        GameObject bullet = Instantiate(Resources.Load("BulletOther/" + name), transform.position + pos, Quaternion.Euler(new Vector3(0, 0, angleZ))) as GameObject;
         // dir is normalized so force alone sets the strength, whatever dir's length.
-        cl.GetComponent<Rigidbody2D>().AddForce(dir.normalized * force);
-        BulletController _BulletController = cl.GetComponent<BulletController>();
+        bullet.GetComponent<Rigidbody2D>().AddForce(dir.normalized * force);
+        BulletController _BulletController = bullet.GetComponent<BulletController>();
         _BulletController.damageBl = damageBullet;
         _BulletController._hitTarget = GetComponent<HitTargetController>();
 
-        Destroy(cl, 0.6f);
+        Destroy(bullet, 0.6f);
     }
 
     public void LoadBulletOnTarget(string name,Vector3 pos)
     {
         // pos is a world position here, not an offset from this object.
-        GameObject cl = Instantiate(Resources.Load("BulletOther/" + name), pos, Quaternion.identity) as GameObject;
-        BulletController _BulletController = cl.GetComponent<BulletController>();
+        GameObject bullet = Instantiate(Resources.Load("BulletOther/" + name), pos, Quaternion.identity) as GameObject;
+        BulletController _BulletController = bullet.GetComponent<BulletController>();
         _BulletController.damageBl = damageBullet;
         _BulletController._hitTarget = GetComponent<HitTargetController>();
     }
@@ -57,45 +57,44 @@ public class GunTargetController : MonoBehaviour {
     /// </summary>
     public void LoadBulletFinishAnim(string name, Vector3 pos)
     {
-        GameObject cl = Instantiate(Resources.Load("BulletOther/" + name), pos, Quaternion.identity) as GameObject;
+        Instantiate(Resources.Load("BulletOther/" + name), pos, Quaternion.identity);
     }
 
     public void LoadEffectHaveEvent(string name, Vector3 pos)
     {
-        GameObject cl = Instantiate(Resources.Load("BulletOther/Eff_Gun_" + name), transform.position + new Vector3(pos.x, pos.y, pos.z), Quaternion.identity) as GameObject;
-        SkillPlayerController _SkillPlayerController = cl.GetComponent<SkillPlayerController>();
+        GameObject eff = Instantiate(Resources.Load("BulletOther/Eff_Gun_" + name), transform.position + pos, Quaternion.identity) as GameObject;
         // Always passes true for facing right.
-        _SkillPlayerController.SetDamage(damageBullet, true, _hitTarget);
+        eff.GetComponent<SkillPlayerController>().SetDamage(damageBullet, true, _hitTarget);
     }
     //BulletEnemy
     public void LoadBulletEnemyStraight(string name, Vector3 pos, float force)
     {
-        GameObject cl = Instantiate(Resources.Load("BulletOther/" + name), transform.position + new Vector3(pos.x, pos.y, pos.z), Quaternion.identity) as GameObject;
+        GameObject bullet = Instantiate(Resources.Load("BulletOther/" + name), transform.position + pos, Quaternion.identity) as GameObject;
         // Enemy straight shots are mirrored and pushed left, the reverse of the ally version.
-        cl.transform.localScale = new Vector3(-1, 1, 1);
-        cl.GetComponent<Rigidbody2D>().AddForce(-Vector2.right * force);
-        BulletEnemyController _BulletEnemyController = cl.GetComponent<BulletEnemyController>();
+        bullet.transform.localScale = new Vector3(-1, 1, 1);
+        bullet.GetComponent<Rigidbody2D>().AddForce(-Vector2.right * force);
+        BulletEnemyController _BulletEnemyController = bullet.GetComponent<BulletEnemyController>();
         _BulletEnemyController.damageBl = damageBullet;
         _BulletEnemyController._hitTarget = GetComponent<HitTargetController>();
-        Destroy(cl, 0.6f);
+        Destroy(bullet, 0.6f);
     }
 
     public void LoadBulletEnemyDir(string name, Vector3 pos, float force,Vector2 dir)
     {
         float angleZ = Mathf.Atan2(dir.y, dir.x) * Mathf.Rad2Deg;
-        GameObject cl = Instantiate(Resources.Load("BulletOther/" + name), transform.position + new Vector3(pos.x, pos.y, pos.z), Quaternion.Euler(new Vector3(0, 0, angleZ))) as GameObject;
-        cl.GetComponent<Rigidbody2D>().AddForce(dir.normalized * force);
-        BulletEnemyController _BulletEnemyController = cl.GetComponent<BulletEnemyController>();
+        GameObject bullet = Instantiate(Resources.Load("BulletOther/" + name), transform.position + pos, Quaternion.Euler(new Vector3(0, 0, angleZ))) as GameObject;
+        bullet.GetComponent<Rigidbody2D>().AddForce(dir.normalized * force);
+        BulletEnemyController _BulletEnemyController = bullet.GetComponent<BulletEnemyController>();
         _BulletEnemyController.damageBl = damageBullet;
         _BulletEnemyController._hitTarget = GetComponent<HitTargetController>();
 
-        Destroy(cl, 0.6f);
+        Destroy(bullet, 0.6f);
     }
 
     public void LoadBulletEnemyDropTarget(string name, Vector3 pos,float posDropY)
     {
-        GameObject cl = Instantiate(Resources.Load("BulletOther/" + name), pos, Quaternion.identity) as GameObject;
-        BulletEnemyController _BulletEnemyController = cl.GetComponent<BulletEnemyController>();
+        GameObject bullet = Instantiate(Resources.Load("BulletOther/" + name), pos, Quaternion.identity) as GameObject;
+        BulletEnemyController _BulletEnemyController = bullet.GetComponent<BulletEnemyController>();
         _BulletEnemyController.damageBl = damageBullet;
         _BulletEnemyController._hitTarget = GetComponent<HitTargetController>();
         // DropY runs after damage and the hit target are set on the bullet.
@@ -104,16 +103,16 @@ public class GunTargetController : MonoBehaviour {
 
     public void LoadBulletEnemyOnTarget(string name, Vector3 pos)
     {
-        GameObject cl = Instantiate(Resources.Load("BulletOther/" + name), pos, Quaternion.identity) as GameObject;
-        BulletEnemyController _BulletEnemyController = cl.GetComponent<BulletEnemyController>();
+        GameObject bullet = Instantiate(Resources.Load("BulletOther/" + name), pos, Quaternion.identity) as GameObject;
+        BulletEnemyController _BulletEnemyController = bullet.GetComponent<BulletEnemyController>();
         _BulletEnemyController.damageBl = damageBullet;
         _BulletEnemyController._hitTarget = GetComponent<HitTargetController>();
     }
 
     public void LoadEffectAttackEnemy(string name, Vector3 pos)
     {
-        GameObject cl = Instantiate(Resources.Load("BulletOther/" + name), transform.position + new Vector3(pos.x, pos.y, pos.z), Quaternion.identity) as GameObject;
+        GameObject eff = Instantiate(Resources.Load("BulletOther/" + name), transform.position + pos, Quaternion.identity) as GameObject;
         // Mirrored to face left like the enemy shots, and has no lifetime limit here.
-        cl.transform.localScale = new Vector3(-1, 1, 1);
+        eff.transform.localScale = new Vector3(-1, 1, 1);
     }
 }

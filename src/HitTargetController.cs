@@ -241,7 +241,7 @@ public class HitTargetController : MonoBehaviour
     /// <summary>
     /// Range is inclusive (&lt;=) here, while the damage checks are strict.
     /// </summary>
-    public void BuffHpAllies(Transform posBuff, float distanceAttack, int dmg)
+    public void BuffHpAllies(Transform posBuff, float distanceAttack, int hp)
     {
         for (int i = 0; i < GameManager.Allies.Count; i++)
         {
@@ -254,11 +254,11 @@ public class HitTargetController : MonoBehaviour
                     // PlayerController. Otherwise the else branch throws.
                     if (GameManager.Allies[i].GetComponent<UnitController>() != null)
                     {
-                        GameManager.Allies[i].GetComponent<UnitController>().Buff(dmg);
+                        GameManager.Allies[i].GetComponent<UnitController>().Buff(hp);
                     }
                     else
                     {
-                        GameManager.Allies[i].GetComponent<PlayerController>().Buff(dmg);
+                        GameManager.Allies[i].GetComponent<PlayerController>().Buff(hp);
                     }
                 }
             }
@@ -411,7 +411,7 @@ public class HitTargetController : MonoBehaviour
     /// <summary>
     /// Inclusive range, like BuffHpAllies.
     /// </summary>
-    public void BuffHpEnemies(Transform posBuff, float distanceAttack, int dmg)
+    public void BuffHpEnemies(Transform posBuff, float distanceAttack, int hp)
     {
         for (int i = 0; i < GameManager.AllEnemies.Count; i++)
         {
@@ -421,7 +421,7 @@ public class HitTargetController : MonoBehaviour
                 EnemyController _tempEnemy = GameManager.AllEnemies[i].GetComponent<EnemyController>();
                 if (Vector2.Distance(posBuff.position, _transEnemy.position) <= distanceAttack)
                 {
-                    _tempEnemy.Buff(dmg);
+                    _tempEnemy.Buff(hp);
                 }
             }
         }

@@ -43,8 +43,7 @@ public class ItemDrop : MonoBehaviour
         box2D = this.GetComponent<BoxCollider2D>();
         this.transform.rotation = Quaternion.Euler(new Vector3(0, 0, UnityEngine.Random.Range(30, 300)));
         // Requires a Sprite at Resources/ItemDrop/<name>. A missing sprite leaves Img.sprite null.
-        Sprite spriteItem = Resources.Load<Sprite>("ItemDrop/" + nameItem[type][index]);
-        Img.sprite = spriteItem;
+        Img.sprite = Resources.Load<Sprite>("ItemDrop/" + nameItem[type][index]);
         // The roll is 0..99. Below 60 (60%) it pops high with collision on. From 60 to 84 (25%) it
         // pops lower and falls through, collider off. From 85 up (15%) it is flung mostly sideways
         // and grows, then shows the effect.

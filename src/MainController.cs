@@ -142,9 +142,9 @@ public class MainController : MonoBehaviour {
         {
             if (availablePacks.Count > 0)
             {
-                int randomit = Random.Range(0, availablePacks.Count);
-                btnAllPack[availablePacks[randomit]].SetActive(true);
-                availablePacks.Remove(availablePacks[randomit]);
+                int randomIndex = Random.Range(0, availablePacks.Count);
+                btnAllPack[availablePacks[randomIndex]].SetActive(true);
+                availablePacks.Remove(availablePacks[randomIndex]);
             }
         }
     }
@@ -359,57 +359,57 @@ public class MainController : MonoBehaviour {
 
     void ShowShop(int idShop)
     {
-        GameObject shf = Instantiate(Resources.Load("UIMain/systemShop")) as GameObject;
-        SystemShop _sys = shf.GetComponent<SystemShop>();
+        GameObject go = Instantiate(Resources.Load("UIMain/systemShop")) as GameObject;
+        SystemShop _sys = go.GetComponent<SystemShop>();
         _sys.pointParent = pointMid2;
         _sys._main = this;
         _sys.idbtnShop = idShop;
-        SetChildShop(shf);
+        SetChildShop(go);
     }
 
     public void OnclickHero()
     {
-        GameObject shf = Instantiate(Resources.Load("UIMain/systemHero")) as GameObject;
-        SystemHero _sys = shf.GetComponent<SystemHero>();
+        GameObject go = Instantiate(Resources.Load("UIMain/systemHero")) as GameObject;
+        SystemHero _sys = go.GetComponent<SystemHero>();
         _sys.pointParent = pointMid2;
         _sys._main = this;
-        SetChild(shf);
+        SetChild(go);
     }
 
     public void OnclickWeapon()
     {
-        GameObject shf = Instantiate(Resources.Load("UIMain/systemWeapon")) as GameObject;
-        SystemWeapon _sys = shf.GetComponent<SystemWeapon>();
+        GameObject go = Instantiate(Resources.Load("UIMain/systemWeapon")) as GameObject;
+        SystemWeapon _sys = go.GetComponent<SystemWeapon>();
         _sys.pointParent = pointMid2;
         _sys._main = this;
-        SetChild(shf);
+        SetChild(go);
     }
     public void OnclickQuest()
     {
         AudioController.Instance.SoundBtnAll();
-        GameObject shf = Instantiate(Resources.Load("UIMain/systemQuest")) as GameObject;
-        SystemQuest _sys = shf.GetComponent<SystemQuest>();
+        GameObject go = Instantiate(Resources.Load("UIMain/systemQuest")) as GameObject;
+        SystemQuest _sys = go.GetComponent<SystemQuest>();
         _sys.pointParent = pointMid2;
         _sys._main = this;
-        SetChild(shf);
+        SetChild(go);
     }
 
     public void OnclickUnit()
     {
-        GameObject shf = Instantiate(Resources.Load("UIMain/systemUnit")) as GameObject;
-        SystemUnit _sys = shf.GetComponent<SystemUnit>();
+        GameObject go = Instantiate(Resources.Load("UIMain/systemUnit")) as GameObject;
+        SystemUnit _sys = go.GetComponent<SystemUnit>();
         _sys.pointParent = pointMid2;
         _sys._main = this;
-        SetChild(shf);
+        SetChild(go);
     }
 
     public void OnclickTower()
     {
-        GameObject shf = Instantiate(Resources.Load("UIMain/systemTower")) as GameObject;
-        SystemTower _sys = shf.GetComponent<SystemTower>();
+        GameObject go = Instantiate(Resources.Load("UIMain/systemTower")) as GameObject;
+        SystemTower _sys = go.GetComponent<SystemTower>();
         _sys.pointParent = pointMid2;
         _sys._main = this;
-        SetChild(shf);
+        SetChild(go);
     }
 
     public void HideGift()
@@ -419,11 +419,11 @@ public class MainController : MonoBehaviour {
 
     public void OnclickGift()
     {
-        GameObject shf = Instantiate(Resources.Load("UIMain/systemWatchAds")) as GameObject;
-        SystemWatchAds _sys = shf.GetComponent<SystemWatchAds>();
+        GameObject go = Instantiate(Resources.Load("UIMain/systemWatchAds")) as GameObject;
+        SystemWatchAds _sys = go.GetComponent<SystemWatchAds>();
         _sys.pointParent = pointMid2;
         _sys._main = this;
-        SetChild(shf);
+        SetChild(go);
     }
 
     public void OnclickAddShopGem()
@@ -441,8 +441,7 @@ public class MainController : MonoBehaviour {
     public void OnclickSetting()
     {
         AudioController.Instance.SoundBtnAll();
-        GameObject shf = Instantiate(Resources.Load("UIMain/systemSetting")) as GameObject;
-        SetChild(shf);
+        SetChild(Instantiate(Resources.Load("UIMain/systemSetting")) as GameObject);
     }
     public void OnclickStart()
     {
@@ -458,11 +457,11 @@ public class MainController : MonoBehaviour {
 
     public void OnclickMaster()
     {
-        GameObject shf = Instantiate(Resources.Load("UIMain/systemMaster")) as GameObject;
-        SystemMaster _sys = shf.GetComponent<SystemMaster>();
+        GameObject go = Instantiate(Resources.Load("UIMain/systemMaster")) as GameObject;
+        SystemMaster _sys = go.GetComponent<SystemMaster>();
         _sys.pointParent = pointMid2;
         _sys._main = this;
-        SetChild(shf);
+        SetChild(go);
     }
 
     /// <summary>
@@ -506,11 +505,11 @@ public class MainController : MonoBehaviour {
     public void OnclickPack(int idPack)
     {
         AudioController.Instance.SoundBtnAll();
-        GameObject shf = Instantiate(Resources.Load("UIMain/systemPack")) as GameObject;
-        SystemPack _sys = shf.GetComponent<SystemPack>();
+        GameObject go = Instantiate(Resources.Load("UIMain/systemPack")) as GameObject;
+        SystemPack _sys = go.GetComponent<SystemPack>();
         _sys.idPack = idPack;
         _sys._main = this;
-        SetChild(shf);
+        SetChild(go);
     }
     //Rate Us
     public void OnclickRate()
@@ -597,8 +596,7 @@ public class MainController : MonoBehaviour {
     }
     private void ShowDailyReward()
     {
-        GameObject shf = Instantiate(Resources.Load("UIMain/dailyReward")) as GameObject;
-        SetChild(shf);
+        SetChild(Instantiate(Resources.Load("UIMain/dailyReward")) as GameObject);
     }
 
     /// <summary>
@@ -606,15 +604,15 @@ public class MainController : MonoBehaviour {
     /// </summary>
     int checkDailyReward()
     {
-        int t = 0;
+        int count = 0;
         for (int i = 0; i < GameManager.BonusDailyRewards.Length; i++)
         {
             if (GameManager.BonusDailyRewards[i] == 1)
             {
-                t++;
+                count++;
             }
         }
-        return t;
+        return count;
     }
 
 }

@@ -44,7 +44,7 @@ public class MonsterHouse : MonoBehaviour
     {
         currentHealthHouse -= damage;
         // The fill can go negative. Image clamps fillAmount to 0..1.
-        clipHealthHouse.fillAmount = (float)currentHealthHouse / (float)healthMaxHouse;
+        clipHealthHouse.fillAmount = currentHealthHouse / healthMaxHouse;
 
         // isExplode makes sure the win or hand-over fires only once, even if hits keep arriving in
         // the same frame.

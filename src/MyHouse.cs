@@ -26,7 +26,7 @@ public class MyHouse : MonoBehaviour
     {
         currentHealthHouse -= damage;
 
-        clipHealthHouse.fillAmount = (float)currentHealthHouse / (float)healthMaxHouse;
+        clipHealthHouse.fillAmount = currentHealthHouse / healthMaxHouse;
         if (currentHealthHouse <= 0 && isExplode == false)
         {
             isExplode = true;
@@ -41,7 +41,7 @@ public class MyHouse : MonoBehaviour
     public bool checkHpHouse()
     {
         bool tempCheck = true;
-        if ((float)currentHealthHouse / (float)healthMaxHouse < 0.5f)
+        if (currentHealthHouse / healthMaxHouse < 0.5f)
         {
             tempCheck = false;
         }

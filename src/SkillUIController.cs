@@ -77,8 +77,7 @@ public class SkillUIController : MonoBehaviour
     {
         for (int i = 0; i < IconSkill.Length; i++)
         {
-            Sprite iconSk = Resources.Load<Sprite>("IconSkill/" + (i + GameManager.idHero * 2));
-            IconSkill[i].sprite = iconSk;
+            IconSkill[i].sprite = Resources.Load<Sprite>("IconSkill/" + (i + GameManager.idHero * 2));
             IconSkill[i].SetNativeSize();
         }
     }

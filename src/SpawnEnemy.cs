@@ -15,7 +15,7 @@ public class SpawnEnemy : MonoBehaviour
     public Text textCount;
     Vector3 PosInstance;
     int countEnemyOneStage;
-    int enemys;
+    int idEnemy;
     int IDBoss;
     int countEnemyDie;
     int countEnemyInstance;
@@ -176,16 +176,15 @@ public class SpawnEnemy : MonoBehaviour
     }
     void SinhCon()
     {
-        int indexEnemy = Random.Range(0, countEnemyOneStage);
-        enemys = GameManager.DataEnemy[crrstage][indexEnemy];
+        idEnemy = GameManager.DataEnemy[crrstage][Random.Range(0, countEnemyOneStage)];
         // Spawn x is random between 5 units ahead of the player and 38; if the player is past x
         // 33, Random.Range receives its bounds reversed.
-        enemy = Instantiate(Resources.Load("Enemies/" + enemys) as GameObject, new Vector3(Random.Range(Player.transform.position.x + 5, 38), -1.8f, 0), Quaternion.identity);
+        enemy = Instantiate(Resources.Load("Enemies/" + idEnemy) as GameObject, new Vector3(Random.Range(Player.transform.position.x + 5, 38), -1.8f, 0), Quaternion.identity);
         enemy.GetComponent<EnemyController>()._UIGamePlay = _UIGamePlay;
         GameManager.AllEnemies.Add(enemy);
         // Enemy 9 always arrives with two enemies of type 10 near the right edge; these do not
         // count toward countEnemyInstance.
-        if (enemys == 9)
+        if (idEnemy == 9)
         {
             SinhPlus(10, new Vector3(36, -1.8f, 0));
             SinhPlus(10, new Vector3(35, -1.8f, 0));

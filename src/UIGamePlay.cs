@@ -190,8 +190,7 @@ public class UIGamePlay : MonoBehaviour
     void OnGetHitEnemy(EventParam param)
     {
         Transform pos = param.data as Transform;
-        int value = int.Parse(param.data3.ToString());
-        InstanceText(pos, textBlood, value);
+        InstanceText(pos, textBlood, int.Parse(param.data3.ToString()));
     }
 
     void Start()
@@ -250,8 +249,7 @@ public class UIGamePlay : MonoBehaviour
     IEnumerator SpawnPlaneSupport()
     {
         yield return new WaitForSeconds(25f);
-        GameObject plane = Instantiate(planeSupport, new Vector3(-10f, -0.5f, 0), Quaternion.identity);
-        plane.GetComponent<PlaneSupport>()._UIGamePlay = this;
+        Instantiate(planeSupport, new Vector3(-10f, -0.5f, 0), Quaternion.identity).GetComponent<PlaneSupport>()._UIGamePlay = this;
     }
 
 
@@ -283,12 +281,11 @@ public class UIGamePlay : MonoBehaviour
     private void InstanceBg()
     {
         // Backgrounds cycle every five stages, so stage 7 uses index 2, "bgStreet".
-        int lv = crrStage % 5;
-        string[] tt =
+        string[] bgNames =
         {
             "bgStone","bgLight","bgStreet","bgFire","bgMushroom"
         };
-        GameObject go = Instantiate(Resources.Load("UIGamePlay/" + tt[lv])) as GameObject;
+        GameObject go = Instantiate(Resources.Load("UIGamePlay/" + bgNames[crrStage % 5])) as GameObject;
         go.transform.SetParent(pointBg);
         go.transform.localScale = Vector3.one;
         go.transform.localPosition = Vector3.zero;
@@ -370,8 +367,7 @@ public class UIGamePlay : MonoBehaviour
     void ShowEffSummon()
     {
         GameObject summon = Instantiate(Resources.Load("UIGamePlay/bgSummonMaster")) as GameObject;
-        EffectSummonMaster eff = summon.GetComponent<EffectSummonMaster>();
-        eff._UIGamePlay = this;
+        summon.GetComponent<EffectSummonMaster>()._UIGamePlay = this;
         SetChildEffSummon(summon);
     }
 
@@ -392,8 +388,7 @@ public class UIGamePlay : MonoBehaviour
     //==============================
     public void ShakeCamera(int idPreset)
     {
-        ShakePreset sk = ProCamera2DShake.Instance.ShakePresets[idPreset];
-        ProCamera2DShake.Instance.Shake(sk);
+        ProCamera2DShake.Instance.Shake(ProCamera2DShake.Instance.ShakePresets[idPreset]);
     }
     //=============================SETTUP ICON HERO========================
     void SetIconHero()
@@ -459,8 +454,7 @@ public class UIGamePlay : MonoBehaviour
     //========================SHOW UI===========
     void ShowUILose()
     {
-        GameObject go = Instantiate(Resources.Load("UIGamePlay/systemLose")) as GameObject;
-        SetChild(go);
+        SetChild(Instantiate(Resources.Load("UIGamePlay/systemLose")) as GameObject);
     }
     public void Win()
     {
@@ -498,8 +492,7 @@ public class UIGamePlay : MonoBehaviour
         // Freezes the game behind the ad panel. WatchVideoSuccess or ContinueFailAds sets
         // timeScale back to 1.
         Time.timeScale = 0f;
-        GameObject go = Instantiate(Resources.Load("UIGamePlay/systemWatchAdsGamePlay")) as GameObject;
-        SetChild(go);
+        SetChild(Instantiate(Resources.Load("UIGamePlay/systemWatchAdsGamePlay")) as GameObject);
     }
     public void WatchVideoSuccess(int idBonus)
     {
@@ -533,8 +526,7 @@ public class UIGamePlay : MonoBehaviour
     {
         AudioController.Instance.SoundBtnAll();
         Time.timeScale = 0f;
-        GameObject go = Instantiate(Resources.Load("UIGamePlay/systemPause")) as GameObject;
-        SetChild(go);
+        SetChild(Instantiate(Resources.Load("UIGamePlay/systemPause")) as GameObject);
     }
 
     //======================INSTANCE TEXT===================
@@ -641,7 +633,7 @@ public class UIGamePlay : MonoBehaviour
     {
         // The aspect ratio is rounded to 2 decimals before matching. 1024x768 gives 1.33, while
         // 1920x1080 gives 1.78 and falls to the default 1280x720.
-        float aspectRatio = (float)System.Math.Round((double)((float)Screen.width / (float)Screen.height), 2);
+        float aspectRatio = (float)System.Math.Round((float)Screen.width / Screen.height, 2);
         if (aspectRatio == 1.33f)
         {
             WarningRed.sizeDelta = new Vector2(1280, 960);
