@@ -218,14 +218,13 @@ public class PickUnit : MonoBehaviour
     }
 
 
-    public void SetSkeleton(int id, int ii)
+    public void SetSkeleton(int id, int slot)
     {
         // Each unit's skeleton is loaded by its id from Resources/SkeletonUnit; Reset rebuilds the
         // skeleton from the new data before the looping "stand" animation is set.
-        SkeletonDataAsset skeletonData = Resources.Load("SkeletonUnit/" + id) as SkeletonDataAsset;
-        skeletonHr[ii].skeletonDataAsset = skeletonData;
-        skeletonHr[ii].Reset();
-        skeletonHr[ii].state.SetAnimation(0, "stand", true);
+        skeletonHr[slot].skeletonDataAsset = Resources.Load("SkeletonUnit/" + id) as SkeletonDataAsset;
+        skeletonHr[slot].Reset();
+        skeletonHr[slot].state.SetAnimation(0, "stand", true);
     }
 
 

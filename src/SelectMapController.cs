@@ -102,8 +102,7 @@ public class SelectMapController : MonoBehaviour {
 
     void SetBackGround()
     {
-        Sprite Bg = Resources.Load<Sprite>("BackGround/chap_" + idMap) as Sprite;
-        bgMap.sprite = Bg;
+        bgMap.sprite = Resources.Load<Sprite>("BackGround/chap_" + idMap);
     }
 
     void SetStar()

@@ -185,7 +185,7 @@ public class SystemHero : MonoBehaviour {
 				textUpgrade.text = ScriptLocalization.Get("UIText/Main_Button_Unlock");
 				for(int i = 0 ; i < 3;i++) {
 					textInfoCurrent[i].text = infoPlayer[idHr][i].ToString();
-					clipStat[i].fillAmount = (float)infoPlayer[idHr][i] / (float)maxinfoPlayer[idHr][i];
+					clipStat[i].fillAmount = (float)infoPlayer[idHr][i] / maxinfoPlayer[idHr][i];
 				}
 				btnUpgrade.SetActive(true);
 				textPrice.text = price[idHr][0].ToString();
@@ -195,7 +195,7 @@ public class SystemHero : MonoBehaviour {
 				textUpgrade.text = ScriptLocalization.Get("UIText/Main_Button_Upgrade");
 				for(int i = 0 ; i < textInfoCurrent.Length; i++) {
 					textInfoCurrent[i].text = (infoPlayer[idHr][i] + (GameManager.levelHero[idHr] - 1) * IncreaseinfoPlayer[idHr][i]).ToString();
-					clipStat[i].fillAmount = (float)(infoPlayer[idHr][i] + (GameManager.levelHero[idHr] - 1) * IncreaseinfoPlayer[idHr][i]) / (float)maxinfoPlayer[idHr][i];
+					clipStat[i].fillAmount = (float)(infoPlayer[idHr][i] + (GameManager.levelHero[idHr] - 1) * IncreaseinfoPlayer[idHr][i]) / maxinfoPlayer[idHr][i];
 				}
 				btnUpgrade.SetActive(true);
 				textPrice.text = price[idHr][GameManager.levelHero[idHr]].ToString();
@@ -266,7 +266,7 @@ public class SystemHero : MonoBehaviour {
 	void LoadSkill(string name, Vector3 pos) {
 		// The effect is parented to the skeleton so it moves with it and is destroyed together
 		// with the screen.
-		GameObject eff = Instantiate (Resources.Load ("PlayerUISkill/"+name),skeletonHero.transform.position + new Vector3(pos.x,pos.y,pos.z),Quaternion.identity) as GameObject;
+		GameObject eff = Instantiate (Resources.Load ("PlayerUISkill/"+name),skeletonHero.transform.position + pos,Quaternion.identity) as GameObject;
 		eff.transform.SetParent(skeletonHero.transform);
 	}
 	public void OnclickCloseTut(){
@@ -304,8 +304,7 @@ public class SystemHero : MonoBehaviour {
 	void SetIconSkillHero() {
 		for (int i = 0; i < ImgSkill.Length; i++) {
 			// Each hero has two consecutive icons, so hero 2 uses icons 4 and 5.
-			Sprite sprite = Resources.Load<Sprite>("IconSkill/"+(i+(idHr*2)));			
-			ImgSkill[i].sprite = sprite;
+			ImgSkill[i].sprite = Resources.Load<Sprite>("IconSkill/"+(i+(idHr*2)));
 		}
 	}
 	/// <summary>

@@ -120,7 +120,7 @@ public class SystemMaster : MonoBehaviour {
 			textLevel.text = GameManager.levelMaster == 20 ? "Lv."+GameManager.levelMaster : "Lv."+GameManager.levelMaster+" >> Lv."+(GameManager.levelMaster+1);
 			for(int i = 0 ; i < textInfoCurrent.Length; i++) {
 				textInfoCurrent[i].text = (infoPlayer[i] + (GameManager.levelMaster - 1) * IncreaseinfoPlayer[i]).ToString();
-				clipStat[i].fillAmount = (float)(infoPlayer[i] + (GameManager.levelMaster - 1) * IncreaseinfoPlayer[i]) / (float)maxinfoPlayer[i];
+				clipStat[i].fillAmount = (float)(infoPlayer[i] + (GameManager.levelMaster - 1) * IncreaseinfoPlayer[i]) / maxinfoPlayer[i];
 			}
 			btnUpgrade.SetActive(true);
 			textPrice.text = price[GameManager.levelMaster].ToString();
@@ -192,7 +192,7 @@ public class SystemMaster : MonoBehaviour {
 		}
 	}
 	void LoadSkill(string name, Vector3 pos) {
-		GameObject eff = Instantiate (Resources.Load ("PlayerUISkill/"+name),skeletonHero.transform.position + new Vector3(pos.x,pos.y,pos.z),Quaternion.identity) as GameObject;
+		GameObject eff = Instantiate (Resources.Load ("PlayerUISkill/"+name),skeletonHero.transform.position + pos,Quaternion.identity) as GameObject;
 		eff.transform.SetParent(skeletonHero.transform);
 	}
 	public void OnclickAddShopGem() {

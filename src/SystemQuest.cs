@@ -81,16 +81,16 @@ public class SystemQuest : MonoBehaviour
     /// </summary>
     void LoadMission(QuestMain _qus, int _type, bool isComplete)
     {
-        GameObject questObject = Instantiate(quest) as GameObject;
+        GameObject questObject = Instantiate(quest);
         Transform t = questObject.transform;
         t.SetParent(content[_type]);
         if (isComplete) t.SetAsFirstSibling();
         t.localScale = Vector3.one;
         t.localPosition = Vector3.zero;
-        QuestController _s = questObject.GetComponent<QuestController>();
-        _s.typeQuest = _type;
-        _s._Quest = _qus;
-        _s._systemQuest = this;
+        QuestController questController = questObject.GetComponent<QuestController>();
+        questController.typeQuest = _type;
+        questController._Quest = _qus;
+        questController._systemQuest = this;
     }
 
     void AnimStart()

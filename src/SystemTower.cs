@@ -129,7 +129,7 @@ public class SystemTower : MonoBehaviour
 		}
 		ImgStat.SetNativeSize();
 		SetTextTower();
-		SetSkeletonUnit();
+		SetSkeletonTower();
 		SetSelect();
 		SetInfoTower();
 	}
@@ -269,7 +269,7 @@ public class SystemTower : MonoBehaviour
 	{
 		_main.OnclickAddShopCoin();
 	}
-	void SetSkeletonUnit()
+	void SetSkeletonTower()
 	{
 		SDA = Resources.Load("SkeletonTower/" + idTower) as SkeletonDataAsset;
 		skeletonTower.skeletonDataAsset = SDA;

@@ -277,7 +277,7 @@ public class SystemWeapon : MonoBehaviour
                 textUpgrade.text = I2.Loc.ScriptLocalization.Get("UIText/Main_Button_Unlock");
                 // Level is 0 here, so this equals the base attack.
                 textAttack.text = (attackWeapon[idbtnWeapon] + GameManager.levelWeapon[idbtnWeapon] * (IncreaseWeapon[idbtnWeapon])).ToString();
-                clipStat.fillAmount = (float)attackWeapon[idbtnWeapon] / (float)maxAttackWeapon[idbtnWeapon];
+                clipStat.fillAmount = (float)attackWeapon[idbtnWeapon] / maxAttackWeapon[idbtnWeapon];
                 btnUpgrade.SetActive(true);
                 textPrice.text = price[idbtnWeapon][0].ToString();
                 ImgPrice.sprite = spritePrice[1];
@@ -290,7 +290,7 @@ public class SystemWeapon : MonoBehaviour
                 // text attack number
                 textAttack.text = (attackWeapon[idbtnWeapon] + (GameManager.levelWeapon[idbtnWeapon] - 1) * (IncreaseWeapon[idbtnWeapon])).ToString();
                 // Bar fill is current attack over max attack, e.g. 319 / 1243 ≈ 0.26.
-                clipStat.fillAmount = (float)(attackWeapon[idbtnWeapon] + (GameManager.levelWeapon[idbtnWeapon] - 1) * (IncreaseWeapon[idbtnWeapon])) / (float)(maxAttackWeapon[idbtnWeapon]);
+                clipStat.fillAmount = (float)(attackWeapon[idbtnWeapon] + (GameManager.levelWeapon[idbtnWeapon] - 1) * (IncreaseWeapon[idbtnWeapon])) / maxAttackWeapon[idbtnWeapon];
 
                 btnUpgrade.SetActive(true);
                 textPrice.text = price[idbtnWeapon][GameManager.levelWeapon[idbtnWeapon]].ToString();

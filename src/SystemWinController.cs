@@ -179,8 +179,7 @@ public class SystemWinController : MonoBehaviour
             if (GameManager.BonusStage[crrStage] == 0)
             {
                 _bnsCoin = Bonus[crrStage];
-                int num = (crrStage + 1) / 5;
-                _bnsGem = 5 + num;
+                _bnsGem = 5 + (crrStage + 1) / 5;
                 GameManager.BonusStage[crrStage]++;
             }
             else
@@ -188,8 +187,7 @@ public class SystemWinController : MonoBehaviour
                 _bnsCoin = Bonus[crrStage] / 4;
                 if ((crrStage + 1) % 5 == 0)
                 {
-                    int num = (crrStage + 1) / 15;
-                    _bnsGem = (5 + 5 * num) / 5;
+                    _bnsGem = (5 + 5 * ((crrStage + 1) / 15)) / 5;
                 }
             }
         }
