@@ -21,8 +21,7 @@ public class LoadingController : MonoBehaviour
     void LoadingBackground()
     {        
         int randId = Random.Range(0, 3);
-        Sprite spr = Resources.Load<Sprite>("Loading/" + randId);
-        ImageLoading.sprite = spr;
+        ImageLoading.sprite = Resources.Load<Sprite>("Loading/" + randId);
         ImageLoading.SetNativeSize();
     }
     void Start()
@@ -62,12 +61,10 @@ public class LoadingController : MonoBehaviour
         // activation is allowed.
         async.allowSceneActivation = false;
 
-        float progress = 0f;
         while (!async.isDone)
         {
             // Adding 0.1 makes the bar reach full (1.0) when progress stops at 0.9.
-            progress = async.progress + 0.1f;
-            loadingBar.fillAmount = progress;
+            loadingBar.fillAmount = async.progress + 0.1f;
             if(async.progress >= 0.9f)
             {
                 async.allowSceneActivation = true;

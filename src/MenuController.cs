@@ -32,16 +32,14 @@ public class MenuController : MonoBehaviour
         {
             for (int i = DataController.ListSystemQuest.Count; i < 30; i++)
             {                
-                QuestMain _quest = QuestMain.Create(i, 0, 0, 0);
-                DataController.ListSystemQuest.Add(_quest);
+                DataController.ListSystemQuest.Add(QuestMain.Create(i, 0, 0, 0));
             }
         }
         if(DataController.ListQuestDaily.Count < 6)
         {
             for (int i = DataController.ListQuestDaily.Count; i < 6; i++)
             {                
-                QuestMain _quest = QuestMain.Create(i, 0, 0, 0);
-                DataController.ListQuestDaily.Add(_quest);
+                DataController.ListQuestDaily.Add(QuestMain.Create(i, 0, 0, 0));
             }
         }
         

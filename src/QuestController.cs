@@ -68,7 +68,7 @@ public class QuestController : MonoBehaviour
             {
                 btnReceive.SetActive(false);
                 clipProgress.fillAmount = (float)_Quest.
-                progress / (float)GameManager.maxProgressSystemMission[_Quest.idQuest];
+                progress / GameManager.maxProgressSystemMission[_Quest.idQuest];
             }
             Collected.SetActive(false);
             textProgress.text = _Quest.progress +
@@ -101,7 +101,7 @@ public class QuestController : MonoBehaviour
             {
                 btnReceive.SetActive(false);
                 clipProgress.fillAmount = (float)_Quest.
-                progress / (float)GameManager.maxProgressDailyission[idQuest];
+                progress / GameManager.maxProgressDailyission[idQuest];
             }
             textProgress.text = _Quest.progress +
             "/" + GameManager.maxProgressDailyission[idQuest];

@@ -66,8 +66,7 @@ public class SetUnitBattle : MonoBehaviour
                 textCount.gameObject.SetActive(true);
                 _btn.interactable = true;
 
-                Sprite _image = Resources.Load<Sprite>("IconUnit/" + GameManager.unitBattle[typeCard]);
-                iconUnit.sprite = _image;
+                iconUnit.sprite = Resources.Load<Sprite>("IconUnit/" + GameManager.unitBattle[typeCard]);
                 iconUnit.SetNativeSize();
             }
             else
@@ -121,8 +120,8 @@ public class SetUnitBattle : MonoBehaviour
             {
                 // Needs a prefab at Resources/Unit/<id>. It spawns at a fixed point on the
                 // player's side.
-                GameObject gm = Instantiate(Resources.Load("Unit/" + GameManager.unitBattle[typeCard]), new Vector3(-6.5f, -1.8f, 0), Quaternion.identity) as GameObject;
-                GameManager.Allies.Add(gm);
+                GameObject unit = Instantiate(Resources.Load("Unit/" + GameManager.unitBattle[typeCard]), new Vector3(-6.5f, -1.8f, 0), Quaternion.identity) as GameObject;
+                GameManager.Allies.Add(unit);
                 GameManager.numberUnitBattle[GameManager.unitBattle[typeCard]]++;
             }
             yield return new WaitForSeconds(0.1f);

@@ -62,8 +62,7 @@ public class SystemWatchAdsGamePlay : MonoBehaviour
         }
         if (listBonus.Count > 0)
         {
-            int rd = Random.Range(0, listBonus.Count);
-            idBonus = listBonus[rd];
+            idBonus = listBonus[Random.Range(0, listBonus.Count)];
         }
         else
         {

@@ -88,8 +88,7 @@ public class WindowStage : MonoBehaviour {
             if (i < GameManager.DataEnemy[crrStage].Length)
             {
                 bgEnemies[i].SetActive(true);
-                Sprite iconEnemy = Resources.Load<Sprite>("IconEnemies/" + GameManager.DataEnemy[crrStage][i]) as Sprite;
-                IconEnemies[i].sprite = iconEnemy;
+                IconEnemies[i].sprite = Resources.Load<Sprite>("IconEnemies/" + GameManager.DataEnemy[crrStage][i]);
                 IconEnemies[i].SetNativeSize();
             }
             else
